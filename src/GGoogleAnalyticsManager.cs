@@ -43,7 +43,7 @@ public class GGoogleAnalyticsManager : GSingletonMono<GGoogleAnalyticsManager>
         GoogleAnalyticsV4.instance.LogScreen(new AppViewHitBuilder().SetScreenName(screenName));
     }
     // 이벤트뷰 호출
-    public void Log(string eventCategory, string eventAction, string eventLabel, long value)
+    public void Log(string eventCategory, string eventAction, string eventLabel, long value = 0)
     {
         if(null == GoogleAnalyticsV4.instance)
             return;

@@ -293,7 +293,7 @@ public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
         return null;
     }
 
-    public void ShowAchievementsUI(GameServices.GameServiceViewClosed onCallback)
+    public void ShowAchievementsUI(GameServices.GameServiceViewClosed onCallback = null)
     {
         if (!NPBinding.GameServices.IsAvailable())
         {
@@ -306,7 +306,7 @@ public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
         NPBinding.GameServices.ShowAchievementsUI(onCallback);
     }
 
-    public void ShowLeaderboardUIWithGlobalID(string strGID, eLeaderboardTimeScope eTimeScope, GameServices.GameServiceViewClosed onCallback)
+    public void ShowLeaderboardUIWithGlobalID(string strGID, eLeaderboardTimeScope eTimeScope, GameServices.GameServiceViewClosed onCallback = null)
     {
         if (!NPBinding.GameServices.IsAvailable())
         {

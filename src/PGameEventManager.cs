@@ -178,7 +178,7 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
     /// Keys are suffixed with EventCount so each event round keeps separate progress. The cloud
     /// flag is ignored: only local prefs are written, whatever the flag.
     /// </summary>
-    public void Save(bool cloud)
+    public void Save(bool cloud = false)
     {
         GCryptPlayerPrefs.SetInt("pvz_event_levelClear_" + EventCount, this.LevelClear);
         GCryptPlayerPrefs.SetInt("pvz_event_getFlower_" + EventCount, this.GetFlower);

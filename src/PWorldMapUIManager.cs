@@ -1046,7 +1046,7 @@ public class PWorldMapUIManager : GSingletonMono<PWorldMapUIManager>
     /// delegate object is modified in place, so reusing one delegate for several triggers makes
     /// them all share the last values set.
     /// </summary>
-    public void SetClickEvent(UIEventTrigger trigger, EventDelegate dele, object value, object value2 = null)
+    public void SetClickEvent(UIEventTrigger trigger, EventDelegate dele, object value = null, object value2 = null)
     {
         if (null != value)
             dele.parameters[0].value = value;

@@ -1,0 +1,168 @@
+// The start: plays the Unity player's part. It loads scene Intro, runs frames and reads typed commands
+// from standard input that do what a finger does on the phone (see README for the list). Options:
+//   --prefs <folder>    where PlayerPrefs and the cloud store keep their files
+//   --coupons <file>    the coupon list the IGAWorks stand-in checks codes against
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+    const float SettleSeconds = 0.5f;
+
+    static int Main(string[] args)
+    {
+        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "match3-player");
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            if (args[i] == "--prefs") prefs = args[i + 1];
+            else if (args[i] == "--coupons") IgaworksUnityAOS.IgaworksUnityPluginAOS.CouponFile = args[i + 1];
+            else { Console.Error.WriteLine("usage: player [--prefs <folder>] [--coupons <file>]"); return 2; }
+        }
+        Engine.PrefsFolder = prefs;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
+        SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        SceneManager.LoadScene("Intro");
+        Engine.Run(1f);
+
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            try
+            {
+                if (Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries))) Engine.Run(SettleSeconds);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("! " + e.Message);
+            }
+        }
+        Application.Quit();
+        return 0;
+    }
+
+    /// <summary>Runs one command; true when the game should then run a moment to answer it.</summary>
+    static bool Command(string[] w)
+    {
+        switch (w[0])
+        {
+            case "tap":
+                GameObject go = FindObject(w[1]);
+                go.SendMessage(w.Length > 2 ? w[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
+                return true;
+            case "call":
+                Call(w[1], w[2], w[3..]);
+                return true;
+            case "open":
+                Open(w[1]);
+                return true;
+            case "drag":
+                Drag(int.Parse(w[1]), int.Parse(w[2]), w[3]);
+                return true;
+            case "key":
+                Engine.PressKey(Enum.Parse<KeyCode>(w[1], true));
+                return true;
+            case "wait":
+                Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+                return false;
+            case "show":
+                Show();
+                return false;
+            case "quit":
+                Application.Quit();
+                return false;
+            default:
+                throw new ArgumentException("unknown command " + w[0] + " (tap, call, open, drag, key, wait, show, quit)");
+        }
+    }
+
+    /// <summary>An active object by "a/b" path or by name.</summary>
+    static GameObject FindObject(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go != null) return go;
+        foreach (GameObject g in Engine.ActiveObjects())
+            if (g.name == name) return g;
+        throw new ArgumentException("no active object " + name);
+    }
+
+    /// <summary>A popup's button: the named method on the active component of that type.</summary>
+    static void Call(string typeName, string method, string[] args)
+    {
+        foreach (GameObject go in Engine.ActiveObjects())
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                if (mb.GetType().Name != typeName || !mb.isActiveAndEnabled) continue;
+                MethodInfo m = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    ?? throw new ArgumentException(typeName + " has no method " + method);
+                ParameterInfo[] ps = m.GetParameters();
+                object[] values = new object[ps.Length];
+                for (int i = 0; i < ps.Length; ++i) values[i] = Parse(ps[i].ParameterType, args[i]);
+                m.Invoke(mb, values);
+                return;
+            }
+        throw new ArgumentException("no active " + typeName);
+    }
+
+    static object Parse(Type type, string text)
+    {
+        if (type == typeof(GameObject)) return FindObject(text);
+        if (type.IsEnum) return Enum.Parse(type, text, true);
+        return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>A HUD button: shows the popup of that accessor of the scene's UI manager.</summary>
+    static void Open(string accessor)
+    {
+        object ui = SceneManager.GetActiveScene().name == "Level" ? (object)PUIManager.Inst : PWorldMapUIManager.Inst;
+        PropertyInfo p = ui.GetType().GetProperty(accessor) ?? throw new ArgumentException("no popup " + accessor);
+        ((Component)p.GetValue(ui)).gameObject.SetActive(true);
+    }
+
+    /// <summary>Presses the block at a board slot and drags it one way.</summary>
+    static void Drag(int x, int y, string direction)
+    {
+        Vector2 drag;
+        switch (direction)
+        {
+            case "up": drag = new Vector2(0f, 1f); break;
+            case "down": drag = new Vector2(0f, -1f); break;
+            case "left": drag = new Vector2(-1f, 0f); break;
+            case "right": drag = new Vector2(1f, 0f); break;
+            default: throw new ArgumentException("direction is up, down, left or right");
+        }
+        PBlockItem item = PBlockManager.Inst.FindSlot(x, y).item;
+        PPlayManager.Inst.OnPressItem(item, true);
+        PPlayManager.Inst.OnDragItem(item, drag * PConfig.BLOCK_WIDTH);
+        PPlayManager.Inst.OnPressItem(item, false);
+    }
+
+    /// <summary>The active scene, the player's counters (as the HUD shows them), the active objects
+    /// and their label texts.</summary>
+    static void Show()
+    {
+        Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        if (PUserManager.IsValid())
+        {
+            PUserManager user = PUserManager.Inst;
+            Console.WriteLine(string.Format("hearts {0}, clovers {1}, berries {2}, chestnuts {3}", user.Heart, user.Clover, user.Berry, user.Chestnut));
+        }
+        foreach (GameObject go in Engine.ActiveObjects())
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            List<string> texts = new List<string>();
+            foreach (UILabel label in go.GetComponents<UILabel>())
+                if (!string.IsNullOrEmpty(label.text)) texts.Add("\"" + label.text + "\"");
+            Console.WriteLine("  " + path + (texts.Count > 0 ? "  " + string.Join(" ", texts) : string.Empty));
+        }
+    }
+}

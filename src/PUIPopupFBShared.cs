@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup with no behaviour of its own beyond PUIBase.
+/// </summary>
+public class PUIPopupFBShared : PUIBase
+{
+}

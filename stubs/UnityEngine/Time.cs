@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.Time (engine stand-in, see README): simulated time. Only Engine.Step moves it,
+// by one fixed frame of 1/60 s, scaled by timeScale for time and deltaTime.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float frame)
+        {
+            ++frameCount;
+            unscaledDeltaTime = frame;
+            unscaledTime += frame;
+            deltaTime = frame * timeScale;
+            time += deltaTime;
+        }
+    }
+}
