@@ -1,0 +1,44 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one process-wide world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class TestSupport
+{
+    /// <summary>A new empty folder, made the PlayerPrefs folder.</summary>
+    public static string FreshPrefs()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Engine.PrefsFolder = dir;
+        return dir;
+    }
+
+    /// <summary>Runs the player as its own process on a prefs folder, typing the commands; returns what it printed.</summary>
+    public static string RunPlayer(string prefs, params string[] commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "player.dll"));
+        start.ArgumentList.Add("--prefs");
+        start.ArgumentList.Add(prefs);
+        using (Process p = Process.Start(start))
+        {
+            p.StandardInput.Write(string.Join("\n", commands) + "\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+            Assert.True(p.WaitForExit(120000), "the player did not end");
+            Assert.Equal(0, p.ExitCode);
+            return output;
+        }
+    }
+}
