@@ -40,6 +40,10 @@ static class Program
             {
                 if (Command(line.Split(' ', StringSplitOptions.RemoveEmptyEntries))) Engine.Run(SettleSeconds);
             }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
             catch (Exception e)
             {
                 Console.WriteLine("! " + e.Message);
