@@ -74,4 +74,25 @@ public class SaveLoadTests
         Assert.Equal(2, PWorldMapManager.Inst.GetStageClearGrade(4));
         Assert.False(PStorage.Inst.Save());
     }
+
+    [Fact]
+    public void HeartsRefillForTheTimeTheAppWasClosed()
+    {
+        TestSupport.FreshPrefs();
+        long period = PConfig.HEART_REFILL_TIME_SEC * System.TimeSpan.TicksPerSecond;
+        // One heart left, and the next one was due one and a half refill periods ago.
+        GCryptPlayerPrefs.SetInt("pvz_user_heart", 1);
+        GCryptPlayerPrefs.SetString("pvz_user_heartTime", (System.DateTime.UtcNow.Ticks - period * 3 / 2).ToString());
+        PUserManager user = PUserManager.Inst;
+        user.Load(false);
+
+        Engine.Step();
+        Assert.Equal(3, user.Heart);
+        string[] next = user.HeartExpiredTime.Split(':');
+        Assert.InRange(int.Parse(next[0]) * 60 + int.Parse(next[1]), PConfig.HEART_REFILL_TIME_SEC / 2 - 2, PConfig.HEART_REFILL_TIME_SEC / 2);
+
+        user.Heart = PConfig.MAX_HEART;
+        Engine.Step();
+        Assert.Equal(string.Empty, user.HeartExpiredTime);
+    }
 }
