@@ -19,7 +19,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
 
         public static void Quit()
         {
@@ -42,8 +41,6 @@ namespace UnityEngine
     {
         public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width { get { return 720; } }
-        public static int height { get { return 1280; } }
     }
 
     public static class SleepTimeout

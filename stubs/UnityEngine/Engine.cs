@@ -320,11 +320,6 @@ namespace UnityEngine
             s_invokes.RemoveAll(i => i.mb == (object)mb && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_invokes.Exists(i => i.mb == (object)mb && i.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach ((MonoBehaviour mb, string method, float time) inv in s_invokes.ToArray())

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
 
         internal static void Press(KeyCode key) { s_pressed.Add(key); }
 

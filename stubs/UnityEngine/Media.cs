@@ -22,7 +22,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get { return 0f; } }
     }
 
     public class AudioSource : Behaviour
@@ -30,12 +29,10 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class WWW : IDisposable

@@ -83,14 +83,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.LiveObjects())
-                if (o is T t && IsActive(o)) list.Add(t);
-            return list.ToArray();
-        }
-
         static bool IsActive(Object o)
         {
             if (o is GameObject go) return go.activeInHierarchy;

@@ -6,10 +6,7 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -17,7 +14,6 @@ namespace UnityEngine
         {
             ++frameCount;
             unscaledDeltaTime = frame;
-            unscaledTime += frame;
             deltaTime = frame * timeScale;
             time += deltaTime;
         }
