@@ -1,8 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Popup with no behaviour of its own beyond PUIBase.
+/// A HUD counter badge (mail, quest, lab, battle zone): shows a number on its label.
 /// </summary>
 public class PHudCount : PUIBase
 {
+    public UILabel lbCount;
+
+    public void SetCount(int nCount)
+    {
+        lbCount.text = nCount.ToString();
+    }
 }
