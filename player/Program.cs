@@ -143,10 +143,11 @@ static class Program
             case "right": drag = new Vector2(1f, 0f); break;
             default: throw new ArgumentException("direction is up, down, left or right");
         }
-        PBlockItem item = PBlockManager.Inst.FindSlot(x, y).item;
-        PPlayManager.Inst.OnPressItem(item, true);
-        PPlayManager.Inst.OnDragItem(item, drag * PConfig.BLOCK_WIDTH);
-        PPlayManager.Inst.OnPressItem(item, false);
+        PBlockSlot slot = PBlockManager.Inst.FindSlot(x, y) ?? throw new ArgumentException("no slot " + x + " " + y);
+        GameObject item = slot.item != null ? slot.item.gameObject : throw new ArgumentException("no piece at " + x + " " + y);
+        item.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        item.SendMessage("OnDrag", drag * PConfig.BLOCK_WIDTH, SendMessageOptions.DontRequireReceiver);
+        item.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>The active scene, the player's counters (as the HUD shows them), the active objects
@@ -159,14 +160,40 @@ static class Program
             PUserManager user = PUserManager.Inst;
             Console.WriteLine(string.Format("hearts {0}, clovers {1}, berries {2}, chestnuts {3}", user.Heart, user.Clover, user.Berry, user.Chestnut));
         }
+        if (SceneManager.GetActiveScene().name == "Level" && PBlockManager.IsValid() && PBlockManager.Inst.slots != null)
+            ShowBoard();
         foreach (GameObject go in Engine.ActiveObjects())
         {
+            if (go.GetComponents<PBlockSlot>().Length + go.GetComponents<PBlockItem>().Length > 0) continue;
             string path = go.name;
             for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
             List<string> texts = new List<string>();
             foreach (UILabel label in go.GetComponents<UILabel>())
                 if (!string.IsNullOrEmpty(label.text)) texts.Add("\"" + label.text + "\"");
             Console.WriteLine("  " + path + (texts.Count > 0 ? "  " + string.Join(" ", texts) : string.Empty));
+        }
+    }
+
+    /// <summary>The board, a row a line from the top: a pet's colour, H/V/B a rocket or bomb and U a
+    /// unicorn with its colour, "x" no slot, "." an empty slot; and the moves left and the score.</summary>
+    static void ShowBoard()
+    {
+        PBlockManager board = PBlockManager.Inst;
+        Console.WriteLine(string.Format("board {0}x{1}, state {2}, moves {3}, score {4}", board.map.width, board.map.height, PPlayManager.Inst.state, PPlayManager.Inst.moveLimit, PPlayManager.Inst.score));
+        List<string> columns = new List<string>();
+        for (int x = 0; x < board.map.width; ++x) columns.Add(x.ToString().PadRight(2));
+        Console.WriteLine("     " + string.Join(" ", columns));
+        for (int y = 0; y < board.map.height; ++y)
+        {
+            List<string> cells = new List<string>();
+            for (int x = 0; x < board.map.width; ++x)
+            {
+                PBlockSlot slot = board.FindSlot(x, y);
+                PBlockItem item = slot == null ? null : slot.item;
+                cells.Add(slot == null ? "x " : item == null ? ". " : item.mapType == PMapData.E_TYPE.PET ? item.value + " "
+                    : item.special != PBlockItem.E_SPECIAL.Normal ? item.special.ToString()[0] + item.value.ToString() : item.mapType.ToString().Substring(0, 2));
+            }
+            Console.WriteLine(string.Format("  {0}  {1}", y, string.Join(" ", cells)));
         }
     }
 }

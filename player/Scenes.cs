@@ -5,7 +5,7 @@
 using System;
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
     public static void Build(string scene)
     {

@@ -1,7 +1,14 @@
 /// <summary>
-/// Mission kind of a level (PMapData.missionType). The first value means no mission.
+/// Mission kind of a level (PMapData.missionType). The first value means no mission; PetN counts the
+/// pets of colour N (PBlockItem.value) that are cleared.
 /// </summary>
 public enum EMission
 {
     None,
+    Pet1,
+    Pet2,
+    Pet3,
+    Pet4,
+    Pet5,
+    Pet6,
 }

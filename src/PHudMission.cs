@@ -1,10 +1,32 @@
+using UnityEngine;
+
 /// <summary>
-/// Play-scene mission HUD. Declared with the members the play scene calls; its behaviour comes with
-/// the play issue.
+/// Play-scene mission HUD: one label for each of the level's missions with the count still to go.
 /// </summary>
 public class PHudMission : PUIBase
 {
-    public void Init() { throw new System.NotImplementedException("PHudMission.Init"); }
-    public void Complete(int nMission, int nRemain) { throw new System.NotImplementedException("PHudMission.Complete"); }
-    public void Destory() { throw new System.NotImplementedException("PHudMission.Destory"); }
+    public UILabel[] lbMission;
+
+    public void Init()
+    {
+        PMapData map = GSingletonMono<PBlockManager>.Inst.map;
+        for (int i = 0; i < lbMission.Length; i++)
+        {
+            bool IsMission = i < map.missionType.Length && default(EMission) != map.missionType[i];
+            lbMission[i].gameObject.SetActive(IsMission);
+            if (IsMission)
+                Complete(i, map.missionCnt[i]);
+        }
+    }
+
+    public void Complete(int nMission, int nRemain)
+    {
+        lbMission[nMission].text = string.Format(Localization.Get("Mission_" + GSingletonMono<PBlockManager>.Inst.map.missionType[nMission]), nRemain);
+    }
+
+    public void Destory()
+    {
+        for (int i = 0; i < lbMission.Length; i++)
+            lbMission[i].text = string.Empty;
+    }
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// A level's header: target score, the star steps and whether it opens with a tutorial.
+/// A level's header: target score, the star step (a percentage of the target score for each star)
+/// and whether it opens with a tutorial.
 /// </summary>
 public class PMapHeader
 {

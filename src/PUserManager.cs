@@ -272,11 +272,13 @@ public class PUserManager : GSingletonMono<PUserManager>
     }
 
     /// <summary>
-    /// The star grade of a clear score; comes with the play issue.
+    /// The star grade of a clear: one star for every mapStep percent of the target score mapScore,
+    /// at least one and at most three (the steps the moves HUD marks on its score bar).
     /// </summary>
     public static int GetGrade(int score, int mapScore, int mapStep)
     {
-        throw new NotImplementedException("PUserManager.GetGrade");
+        int rate = (int)((long)score * 100 / Math.Max(1, mapScore));
+        return Math.Max(1, Math.Min(3, rate / Math.Max(1, mapStep)));
     }
 
     private T _Get<T>(ref GCryptValue<T> cv)

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is one process-wide world, so the tests run one at a time.
@@ -16,6 +17,33 @@ static class TestSupport
         Directory.CreateDirectory(dir);
         Engine.PrefsFolder = dir;
         return dir;
+    }
+
+    static bool s_scenesHooked;
+
+    /// <summary>Loads a scene as the player does (its builder makes the scene's objects) and runs a second.</summary>
+    public static void LoadScene(string name)
+    {
+        if (!s_scenesHooked) SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        s_scenesHooked = true;
+        SceneManager.LoadScene(name);
+        Engine.Run(1f);
+    }
+
+    /// <summary>Starts scene Level on a stage, as the level popup's play button does, and runs until play waits for the player.</summary>
+    public static void PlayStage(int stageID)
+    {
+        if (!PGameEventManager.IsValid()) LoadScene("Intro");
+        PWorldMapManager.Inst.playStageIndex = stageID - 1;
+        LoadScene("Level");
+        RunUntilIdle();
+    }
+
+    /// <summary>Runs frames until play is idle (at most a minute of game time).</summary>
+    public static void RunUntilIdle()
+    {
+        for (int i = 0; i < 3600 && PPlayManager.Inst.state != PPlayManager.E_STATE.Idle; ++i) Engine.Step();
+        Engine.Step();
     }
 
     /// <summary>Runs the player as its own process on a prefs folder, typing the commands; returns what it printed.</summary>
