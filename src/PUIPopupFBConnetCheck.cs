@@ -5,5 +5,24 @@ using UnityEngine;
 /// </summary>
 public class PUIPopupFBConnetCheck : PUIBase
 {
+    public UILabel uiLabelMsg;
+
     public bool success { get; set; }
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        uiLabelMsg.text = Localization.Get(success ? "FB_Connected" : "FB_ConnectFailed");
+        GSingletonMono<PEscapeManager>.Inst.Push(gameObject, "OnClickClose");
+    }
+
+    void OnDisable()
+    {
+        GSingletonMono<PEscapeManager>.Inst.Pop(gameObject);
+    }
+
+    public void OnClickClose()
+    {
+        gameObject.SetActive(false);
+    }
 }

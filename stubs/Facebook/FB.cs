@@ -5,7 +5,9 @@
 // one), "me/friends" (an empty friend list), "me/scores" (POST stores formData["score"]; GET lists it);
 // any Graph call made while signed out fails with "not logged in", an unknown path fails too. Shares
 // succeed with a new post id; app requests and invites succeed with a new request id. Every callback is
-// called before the call returns, and every call is logged.
+// called before the call returns, and every call is logged. Only a test may make logins fail, by setting
+// the internal loginError (visible to the Game.Tests assembly only); a login then answers that error and
+// signs nobody in.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +18,9 @@ namespace Facebook.Unity
     public static class FB
     {
         const string UserName = "Player";
+
+        /// <summary>Set by a test to make logins answer this error.</summary>
+        internal static string loginError;
 
         static long s_nextId;
         static long? s_score;
@@ -94,6 +99,7 @@ namespace Facebook.Unity
 
         static FacebookResult LogIn(IEnumerable<string> permissions, bool publish)
         {
+            if (loginError != null) return FacebookResult.Failure(loginError);
             List<string> granted = new List<string>();
             if (publish && AccessToken.CurrentAccessToken != null) granted.AddRange(AccessToken.CurrentAccessToken.Permissions);
             if (permissions != null)
