@@ -83,6 +83,9 @@ static class Program
             case "quit":
                 Application.Quit();
                 return false;
+            case "type":
+                TypeText(w[1], string.Join(" ", w[2..]));
+                return true;
             default:
                 throw new ArgumentException("unknown command " + w[0] + " (tap, call, open, drag, key, wait, show, quit)");
         }
@@ -96,6 +99,18 @@ static class Program
         foreach (GameObject g in Engine.ActiveObjects())
             if (g.name == name) return g;
         throw new ArgumentException("no active object " + name);
+    }
+
+    /// <summary>A keyboard: focusing an NGUI input selects all its text, so the typed text replaces it.</summary>
+    static void TypeText(string name, string text)
+    {
+        foreach (UIInput input in FindObject(name).GetComponentsInChildren<UIInput>())
+            if (input.isActiveAndEnabled)
+            {
+                input.value = text;
+                return;
+            }
+        throw new ArgumentException("no active UIInput in " + name);
     }
 
     /// <summary>A popup's button: the named method on the active component of that type.</summary>
