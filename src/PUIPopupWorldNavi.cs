@@ -11,6 +11,14 @@ public class PUIPopupWorldNavi : PUIBase
 		base.Awake();
 
 		m_goMarker = Instantiate(Resources.Load("Prefabs/Popup/Worldmap/World Navi/World Navi (Marker)")) as GameObject;
+
+		// 월드맵 버튼 "World-<id>": OnClickWorldMap 이 이름에서 아이디를 읽는다.
+		for (int id = 1; id <= GSingletonMono<PWorldMapManager>.Inst.worldMapData.lastWorldMapID; ++id)
+		{
+			UIButtonMessage btn = transform.Find("World-" + id).gameObject.AddComponent<UIButtonMessage>();
+			btn.target = gameObject;
+			btn.functionName = "OnClickWorldMap";
+		}
 	}
 
 	public void OnClose()
