@@ -38,13 +38,9 @@ public class PUIWorldmap : PUIBase
 
 	void Start()
 	{
-		PWorldMapManager mgr = GSingletonMono<PWorldMapManager>.Inst;
-		if (!mgr.nextPopup)
-			return;
-
-		mgr.nextPopup = false;
+		GSingletonMono<PWorldMapManager>.Inst.nextPopup = false;
 		if (m_IsFirstClear)
-			StartCoroutine(OnFirstClear(mgr.playStageIndex));
+			StartCoroutine(OnFirstClear(GSingletonMono<PWorldMapManager>.Inst.playStageIndex));
 	}
 
 	PUIStage MakeStage(int nStageIndex, PWorldMapData.S_Stage data)
