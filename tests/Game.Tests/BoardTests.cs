@@ -16,6 +16,7 @@ public class BoardTests
     static void Start(params string[] rows)
     {
         TestSupport.FreshPrefs();
+        PStorage.Inst.Load();
         Engine.Seed(7);
         TestSupport.PlayStage(1);
         Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
