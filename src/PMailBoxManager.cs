@@ -1,8 +1,10 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 /// <summary>
-/// The mailbox: rewards from every source wait here as mails (source, item, count) until taken.
+/// The mailbox: rewards from every source wait here as mails (source, item, count) until received
+/// into PItemManager. While the map is up its mail counter (hudMailCount) shows how many wait.
 /// </summary>
 public class PMailBoxManager : GSingletonMono<PMailBoxManager>
 {
@@ -21,7 +23,7 @@ public class PMailBoxManager : GSingletonMono<PMailBoxManager>
         E_ROULETTE,
     }
 
-    private class S_Mail
+    public class S_Mail
     {
         public E_TYPE source;
         public PItemManager.E_TYPE type;
@@ -31,6 +33,26 @@ public class PMailBoxManager : GSingletonMono<PMailBoxManager>
     public bool changed { get; set; } // 세이브 대상이 변경됨.
 
     private List<S_Mail> m_listMail = new List<S_Mail>();
+
+    public int count
+    {
+        get { return m_listMail.Count; }
+    }
+
+    public S_Mail Get(int idx)
+    {
+        return m_listMail[idx];
+    }
+
+    // While the map is up, its mail counter shows how many mails wait, from the map's first frame on.
+    void Update()
+    {
+        if ("Map" != SceneManager.GetActiveScene().name) return;
+
+        PHudCount hud = GSingletonMono<PWorldMapUIManager>.Inst.hudMailCount;
+        hud.gameObject.SetActive(true);
+        hud.SetCount(m_listMail.Count);
+    }
 
     public void Load(bool cloud)
     {
@@ -70,6 +92,25 @@ public class PMailBoxManager : GSingletonMono<PMailBoxManager>
         mail.count = new GCryptValue<int>(nCount);
         m_listMail.Add(mail);
         changed = true;
+    }
+
+    /// <summary>
+    /// Takes the mail at idx out of the list into the wallet or the item counts.
+    /// </summary>
+    public void Recv(int idx)
+    {
+        S_Mail mail = m_listMail[idx];
+        m_listMail.RemoveAt(idx);
+        GSingletonMono<PItemManager>.Inst.Add(mail.type, mail.count.value);
+        changed = true;
+    }
+
+    public void RecvAll()
+    {
+        while (0 < m_listMail.Count)
+        {
+            Recv(0);
+        }
     }
 
     // : convert, source&type&count
