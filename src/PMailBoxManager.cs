@@ -21,6 +21,7 @@ public class PMailBoxManager : GSingletonMono<PMailBoxManager>
         E_LEVELCLEAR,
         E_STRAWBERRYLEVEL,
         E_ROULETTE,
+        E_QUEST,
     }
 
     public class S_Mail

@@ -81,4 +81,51 @@ public class MailQuestTests
         Assert.Equal(berries + 5, user.Berry);
         Assert.Equal(hearts + 1, user.Heart);
     }
+
+    [Fact]
+    public void SpinsFinishTheSpinQuestWhichIsAnnouncedOnceAndClaimedOnce()
+    {
+        string dir = TestSupport.FreshPrefs();
+        PStorage.Inst.Load();
+        PQuestManager quest = PQuestManager.Inst;
+        PMailBoxManager mail = PMailBoxManager.Inst;
+        try
+        {
+            EnterMap();
+            PWorldMapUIManager ui = PWorldMapUIManager.Inst;
+            ui.uiPopupRoulette.gameObject.SetActive(true);
+            // The table's spin quest (seq 3) takes three spins.
+            for (int i = 0; i < 3; ++i)
+            {
+                Assert.False(ui.uiPopupQuestNotify.gameObject.activeSelf);
+                ui.uiPopupRoulette.OnSpin();
+                Engine.Run(0.1f);
+            }
+            Assert.True(ui.uiPopupQuestNotify.gameObject.activeSelf);
+            Assert.Equal("1", ui.hudQuestCount.lbCount.text);
+            ui.uiPopupQuestNotify.OnClick();
+            quest.AddCount("Contents", "Spin");
+            Engine.Run(0.1f);
+            Assert.False(ui.uiPopupQuestNotify.gameObject.activeSelf);
+            Assert.Equal(3, quest.GetCount(3));
+
+            int mails = mail.count;
+            ui.uiPopupQuest.gameObject.SetActive(true);
+            ui.uiPopupQuest.OnReward(3);
+            ui.uiPopupQuest.OnReward(3);
+            Assert.Equal(mails + 1, mail.count);
+            Assert.Equal(PMailBoxManager.E_TYPE.E_QUEST, mail.Get(mails).source);
+            Assert.Equal(PItemManager.E_TYPE.Berry, mail.Get(mails).type);
+            Engine.Step();
+            Assert.Equal("0", ui.hudQuestCount.lbCount.text);
+        }
+        finally
+        {
+            LeaveMap();
+        }
+        Restart(dir);
+        Assert.True(quest.IsRewarded(3));
+        Assert.False(quest.Reward(3));
+        Assert.False(quest.IsRewarded(2));
+    }
 }
