@@ -250,6 +250,13 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
 
     void FixedUpdate()
     {
+        // 월드맵 HUD: 확인하지 않은 결과 수.
+        if ("Map" == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+        {
+            PHudCount hud = GSingletonMono<PWorldMapUIManager>.Inst.hudBattleZoneCount;
+            hud.SetCount(GetNewCount());
+            hud.gameObject.SetActive(0 < GetNewCount());
+        }
         if (IsPlay == false)
         {
             return;

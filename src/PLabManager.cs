@@ -39,6 +39,7 @@ public class PLabManager : GSingletonMono<PLabManager>
     public override void Awake()
     {
         base.Awake();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += _OnSceneLoaded;
 
         for (int i = 0; i < PConfig.LAB_NODE_COUNT; ++i)
         {
@@ -170,6 +171,20 @@ public class PLabManager : GSingletonMono<PLabManager>
         }
     }
 
+    void _OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        if ("Map" != scene.name) return;
+
+        // The nodes announced on the last visit are no longer new; nodes opened since are started,
+        // announced and kept new until the next visit.
+        ClearNewNode();
+        if (0 < IsNewNode())
+        {
+            changed = true;
+            GSingletonMono<PWorldMapUIManager>.Inst.uiPopupNotification.gameObject.SetActive(true);
+        }
+    }
+
     void FixedUpdate()
     {
         for (int i = 0; i < listStatus.Count; ++i)
@@ -196,6 +211,14 @@ public class PLabManager : GSingletonMono<PLabManager>
             {
                 SetStatus(i, PLabStatus.E_TYPE.FAIL, false);
             }
+        }
+
+        // 월드맵 HUD: 받을 노드 수.
+        if ("Map" == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+        {
+            PHudCount hud = GSingletonMono<PWorldMapUIManager>.Inst.hudLabCount;
+            hud.SetCount(GetBadgeCount());
+            hud.gameObject.SetActive(0 < GetBadgeCount());
         }
     }
 
