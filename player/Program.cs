@@ -26,7 +26,7 @@ static class Program
         Engine.PrefsFolder = prefs;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
-        SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
+        Engine.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("Intro");
         Engine.Run(1f);
 

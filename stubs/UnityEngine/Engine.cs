@@ -37,6 +37,9 @@ namespace UnityEngine
             set { PlayerPrefs.SetFolder(value); }
         }
 
+        /// <summary>The host's builder of a loaded scene's objects, called before sceneLoaded is raised.</summary>
+        public static Action<string> SceneBuilder { get; set; }
+
         /// <summary>Seeds UnityEngine.Random.</summary>
         public static void Seed(int seed) { Random.InitState(seed); }
 

@@ -9,13 +9,10 @@ using Xunit;
 /// <summary>Issue 15: the Facebook popups, the coupon entry and the back key.</summary>
 public class FacebookCouponTests
 {
-    /// <summary>Loads an empty scene of that name with the popup panels the UI managers look up.</summary>
+    /// <summary>Loads the scene, with nothing on the back-key stack.</summary>
     static void Scene(string name)
     {
-        SceneManager.LoadScene(name);
-        Engine.Step();
-        foreach (string panel in new[] { "Panel (Popup)", "Panel (Popup upper)" })
-            new GameObject("Popup").transform.parent = new GameObject(panel).transform;
+        TestSupport.LoadScene(name);
         PEscapeManager.Inst.Clear();
     }
 
@@ -30,9 +27,7 @@ public class FacebookCouponTests
     {
         TestSupport.FreshPrefs();
         Scene("Intro");
-        GameObject intro = new GameObject("SceneIntro");
-        intro.SetActive(false);
-        PSceneIntro scene = intro.AddComponent<PSceneIntro>();
+        PSceneIntro scene = Object.FindObjectOfType<PSceneIntro>();
         PUIPopupFBConnetCheck check = PWorldMapUIManager.Inst.uiPopupFBConnectCheck;
 
         // The result comes after the publish-permission login, half a second later.

@@ -7,28 +7,13 @@ using Xunit;
 /// <summary>The lab and the battle zone, through their popups as the map opens them.</summary>
 public class LabBattleZoneTests
 {
-    /// <summary>A new player, with the map's popup panels and HUD anchors (kept across scene loads).</summary>
+    /// <summary>A new player on the map.</summary>
     static void NewPlayer()
     {
         TestSupport.FreshPrefs();
         PStorage.Inst.Load();
-        foreach (string path in new[] { "Panel (Popup)/Popup", "Panel (Popup upper)/Popup",
-            "Panel (HUD)/HUD/Left/Lab/Lab/Location (Lab Counter)", "Panel (HUD)/HUD/Left/BattleZone/BattleZone/Location (BattleZome Counter)" })
-        {
-            if (null != GameObject.Find(path)) continue;
-            Transform parent = null;
-            foreach (string part in path.Split('/'))
-            {
-                Transform next = null == parent ? GameObject.Find(part)?.transform : parent.Find(part);
-                if (null == next)
-                {
-                    next = new GameObject(part).transform;
-                    next.parent = parent;
-                    if (null == parent) UnityEngine.Object.DontDestroyOnLoad(next.gameObject);
-                }
-                parent = next;
-            }
-        }
+        TestSupport.LoadScene("Map");
+        PEscapeManager.Inst.Clear();
     }
 
     static Transform LabNode(int seq)

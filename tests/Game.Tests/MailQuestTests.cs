@@ -24,8 +24,7 @@ public class MailQuestTests
 
     static void LeaveMap()
     {
-        SceneManager.LoadScene(string.Empty);
-        Engine.Step();
+        TestSupport.LoadScene("Intro");
         PEscapeManager.Inst.Clear();
     }
 

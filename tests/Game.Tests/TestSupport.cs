@@ -19,13 +19,16 @@ static class TestSupport
         return dir;
     }
 
-    static bool s_scenesHooked;
+    /// <summary>As in the player, the scene builder makes a loaded scene's objects before anything else hears of the load.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void BuildScenesAsThePlayerDoes()
+    {
+        Engine.SceneBuilder = Scenes.Build;
+    }
 
-    /// <summary>Loads a scene as the player does (its builder makes the scene's objects) and runs a second.</summary>
+    /// <summary>Loads a scene and runs a second.</summary>
     public static void LoadScene(string name)
     {
-        if (!s_scenesHooked) SceneManager.sceneLoaded += (scene, mode) => Scenes.Build(scene.name);
-        s_scenesHooked = true;
         SceneManager.LoadScene(name);
         Engine.Run(1f);
     }

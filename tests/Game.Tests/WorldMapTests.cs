@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -7,14 +6,9 @@ using Xunit;
 /// <summary>The world map, in scene Map as the player builds it: stages, the level popup, locked and reward stages, worlds.</summary>
 public class WorldMapTests
 {
-    static readonly MethodInfo BuildScene = Assembly.Load("player").GetType("Scenes").GetMethod("Build");
-
     static void Load(string scene)
     {
-        SceneManager.LoadScene(scene);
-        Engine.Step();
-        BuildScene.Invoke(null, new object[] { scene });
-        Engine.Run(1f);
+        TestSupport.LoadScene(scene);
     }
 
     /// <summary>A new player's progress (Intro loads it only on its first run), changed by setup, then the map.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (engine stand-in, see README). LoadScene takes effect at the
 // end of the frame: every root object not kept by DontDestroyOnLoad is destroyed, the named scene
-// becomes the active one and sceneLoaded is raised; the host builds the scene's objects from there.
+// becomes the active one, the host's Engine.SceneBuilder makes the scene's objects and sceneLoaded is
+// raised (as in Unity, the scene's objects exist by then).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -27,6 +28,7 @@ namespace UnityEngine.SceneManagement
         internal static void Loaded(string sceneName)
         {
             s_active = new Scene(sceneName);
+            if (Engine.SceneBuilder != null) Engine.SceneBuilder(sceneName);
             Action<Scene, LoadSceneMode> cb = sceneLoaded;
             if (cb != null) cb(s_active, LoadSceneMode.Single);
         }
