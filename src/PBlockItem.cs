@@ -143,6 +143,11 @@ public class PBlockItem : MonoBehaviour {
 
 	// NGUI
 	void OnPress(bool isDown) {
+		// With a booster chosen, the pressed piece's slot is its target instead of a swap's start.
+		if(true == isDown && GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.gameObject.activeSelf) {
+			GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotSelect = slot;
+			return;
+		}
 		GSingletonMono<PPlayManager>.Inst.OnPressItem(this, isDown);
 	}
 	void OnDrag(Vector2 delta) {

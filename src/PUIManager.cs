@@ -213,11 +213,19 @@ public class PUIManager : GSingletonMono<PUIManager>
     }
 
     /// <summary>
-    /// Sets the level's HUD up for the board PBlockManager holds.
+    /// Sets the level's HUD up for the board PBlockManager holds, with the booster slots.
     /// </summary>
     public void Init()
     {
         hudMoves.Init();
         hudMission.Init();
+        // One booster slot a booster type, named after it (ItemSlot-PetDelete ... ItemSlot-Unicorn).
+        for (PItemManager.E_TYPE eType = PItemManager.E_TYPE.PetDelete; eType <= PItemManager.E_TYPE.Unicorn; ++eType)
+        {
+            GameObject obj = CreateObj("Prefabs/Hud/Item Slot", tmHud);
+            obj.name = "ItemSlot-" + eType;
+            obj.GetComponent<PUIItemSlot>().type = eType;
+            obj.SetActive(true);
+        }
     }
 }

@@ -71,8 +71,8 @@ public class PUIPopupBossterPurchase : PUIBase {
   public void OnClickBuy() {
     // Not enough berries: shows the shortage notice and closes this popup without charging.
     if (PUserManager.Inst.Berry < m_data.price) {
-      PWorldMapUIManager.Inst.uiPopupNotEnoughBerry.gameObject.SetActive(true);
       gameObject.SetActive(false);
+      PWorldMapUIManager.Inst.uiPopupNotEnoughBerry.gameObject.SetActive(true);
     }
     else {
       // Charges first, then grants the booster's pack count.
