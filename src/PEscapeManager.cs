@@ -30,6 +30,23 @@ public class PEscapeManager : GSingletonMono<PEscapeManager>
         stack.Clear();
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // A scene load destroys the scene's popups, so their entries go with them.
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
+    void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        Clear();
+    }
+
     /// <summary>
     /// Removes the top entry only when its object name matches go. A mismatch logs an error and
     /// leaves the stack unchanged, so popups have to close in reverse order of Push.

@@ -34,7 +34,12 @@ public class PUIManager : GSingletonMono<PUIManager>
         get
         {
             if (null == m_tmHud)
-                m_tmHud = GameObject.Find("Panel (HUD)").transform;
+            {
+                // Null while the level's scene is unloaded, its HUD already gone.
+                GameObject objHud = GameObject.Find("Panel (HUD)");
+                if (null != objHud)
+                    m_tmHud = objHud.transform;
+            }
             return m_tmHud;
         }
     }
@@ -70,7 +75,7 @@ public class PUIManager : GSingletonMono<PUIManager>
     {
         get
         {
-            if (null == m_hudMission)
+            if (null == m_hudMission && null != tmHud)
             {
                 GameObject obj = CreateObj("Prefabs/Hud/Mission", tmHud);
                 m_hudMission = obj.GetComponent<PHudMission>();
@@ -219,5 +224,7 @@ public class PUIManager : GSingletonMono<PUIManager>
     {
         hudMoves.Init();
         hudMission.Init();
+        // The HUD's option button (PHudOption) opens uiPopupOption.
+        CreateObj("Prefabs/Hud/Option", tmHud).GetComponent<PHudOption>().gameObject.SetActive(true);
     }
 }

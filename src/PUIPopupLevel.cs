@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// World-map level popup: the stage's number, its best grade and, on a reward stage, the prize of
-/// the RewardLevel table. Play spends a heart (none during the heart event; with no hearts the
-/// heart shop opens and play follows through its callback) and starts scene Level with the stage.
+/// World-map level popup: the stage's number, its target score (from the level data), its best
+/// grade and, on a reward stage, the prize of the RewardLevel table. Play spends a heart (none
+/// during the heart event; with no hearts the heart shop opens and play follows through its
+/// callback) and starts scene Level with the stage.
 /// </summary>
 public class PUIPopupLevel : PUIBase
 {
@@ -12,6 +13,7 @@ public class PUIPopupLevel : PUIBase
 	public GameObject[]	goGrade;		///< 별 (등급 수만큼 켜짐)
 	public GameObject	goReward;		///< 보상 스테이지의 보상 (아이콘)
 	public UILabel		lbRewardCount;
+	public UILabel		lbTarget;		///< 목표 점수 (레벨 데이터)
 
 	private int			m_nStageIndex;
 	private GameObject	m_goIcon;
@@ -40,6 +42,8 @@ public class PUIPopupLevel : PUIBase
 		m_nStageIndex = nStageIndex;
 
 		lbLevel.text = string.Format(Localization.Get("PopLevel_lv"), nStageID);
+		PMapData map = PMapData.Load(Resources.Load<TextAsset>("Level/" + nStageID).text);
+		lbTarget.text = string.Format(Localization.Get("PopLevel_target"), map.header.score.ToString("N0"));
 
 		int nGrade = GSingletonMono<PWorldMapManager>.Inst.GetStageClearGrade(nStageID);
 		for (int i = 0; i < goGrade.Length; ++i)

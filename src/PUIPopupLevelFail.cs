@@ -64,6 +64,8 @@ public class PUIPopupLevelFail : PUIBase {
       PWorldMapUIManager.Inst.uiPopupHeartShop.inGameContinue = true;
       PWorldMapUIManager.Inst.uiPopupHeartShop.gameObject.SetActive(true);
       PWorldMapUIManager.Inst.uiPopupHeartShop.Init(Restart);
+      // Hidden while the shop is open: buying restarts play, closing the shop shows the fail popup.
+      gameObject.SetActive(false);
       return;
     }
 

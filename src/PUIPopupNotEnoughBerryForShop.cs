@@ -1,7 +1,31 @@
+using UnityEngine;
+
 /// <summary>
-/// Play-scene popup. Declared; its behaviour comes with the play issue.
+/// Notice of too few berries for a level-clear package: the berries held and how many are missing
+/// (the caller passes the shortfall as held minus price); its button or the back key closes it.
 /// </summary>
 public class PUIPopupNotEnoughBerryForShop : PUIBase
 {
-    public void Init(int nHave, int nNeed) { throw new System.NotImplementedException("PUIPopupNotEnoughBerryForShop.Init"); }
+	public UILabel lbDesc;
+
+	public override void OnEnable()
+	{
+		base.OnEnable();
+		GSingletonMono<PEscapeManager>.Inst.Push(gameObject, "OnClick");
+	}
+
+	void OnDisable()
+	{
+		GSingletonMono<PEscapeManager>.Inst.Pop(gameObject);
+	}
+
+	public void Init(int nHave, int nNeed)
+	{
+		lbDesc.text = string.Format(Localization.Get("PopShop_notenoughberry"), nHave, Mathf.Abs(nNeed));
+	}
+
+	public void OnClick()
+	{
+		gameObject.SetActive(false);
+	}
 }
