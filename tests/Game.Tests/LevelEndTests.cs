@@ -88,6 +88,9 @@ public class LevelEndTests
         Assert.False(fail.gameObject.activeSelf);
         Assert.Equal(PPlayManager.E_STATE.Idle, PPlayManager.Inst.state);
         Assert.Equal(0, PPlayManager.Inst.score);
+        Engine.PressKey(KeyCode.Escape);   // no popup is left open
+        Engine.Run(0.1f);
+        Assert.True(PUIManager.Inst.uiPopupOption.gameObject.activeSelf);
     }
 
     [Fact]
