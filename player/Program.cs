@@ -189,26 +189,46 @@ static class Program
         }
     }
 
-    /// <summary>The board, a row a line from the top: a pet's colour, H/V/B a rocket or bomb and U a
-    /// unicorn with its colour, "x" no slot, "." an empty slot; and the moves left and the score.</summary>
+    /// <summary>The board, a row a line from the top, a code a slot as the level files write them: a pet's
+    /// colour; H/V/B a rocket or bomb and U a unicorn, A an arrow pet and D an infected pet, each with its
+    /// colour; C carrot, I vaccine, S seed, O seed bottle, Q virus bottle, M&gt; or M&lt; a moving object and
+    /// its way, Z a zombie with its hits left, T a bomb with its colour and turns left; "x" no slot, "."
+    /// an empty slot. Then the moves left and the score.</summary>
     static void ShowBoard()
     {
         PBlockManager board = PBlockManager.Inst;
         Console.WriteLine(string.Format("board {0}x{1}, state {2}, moves {3}, score {4}", board.map.width, board.map.height, PPlayManager.Inst.state, PPlayManager.Inst.moveLimit, PPlayManager.Inst.score));
         List<string> columns = new List<string>();
-        for (int x = 0; x < board.map.width; ++x) columns.Add(x.ToString().PadRight(2));
-        Console.WriteLine("     " + string.Join(" ", columns));
+        for (int x = 0; x < board.map.width; ++x) columns.Add(x.ToString().PadRight(4));
+        Console.WriteLine("     " + string.Join("", columns));
         for (int y = 0; y < board.map.height; ++y)
         {
-            List<string> cells = new List<string>();
+            string row = string.Empty;
             for (int x = 0; x < board.map.width; ++x)
             {
                 PBlockSlot slot = board.FindSlot(x, y);
-                PBlockItem item = slot == null ? null : slot.item;
-                cells.Add(slot == null ? "x " : item == null ? ". " : item.mapType == PMapData.E_TYPE.PET ? item.value + " "
-                    : item.special != PBlockItem.E_SPECIAL.Normal ? item.special.ToString()[0] + item.value.ToString() : item.mapType.ToString().Substring(0, 2));
+                row += (slot == null ? "x" : slot.item == null ? "." : Code(slot.item)).PadRight(4);
             }
-            Console.WriteLine(string.Format("  {0}  {1}", y, string.Join(" ", cells)));
+            Console.WriteLine(string.Format("  {0}  {1}", y, row.TrimEnd()));
+        }
+    }
+
+    static string Code(PBlockItem item)
+    {
+        switch (item.mapType)
+        {
+            case PMapData.E_TYPE.PET: return item.value.ToString();
+            case PMapData.E_TYPE.CARROT: return "C";
+            case PMapData.E_TYPE.VACCINE: return "I";
+            case PMapData.E_TYPE.SEED: return "S";
+            case PMapData.E_TYPE.SEED_BOTTLE: return "O";
+            case PMapData.E_TYPE.VIRUS_BOTTLE: return "Q";
+            case PMapData.E_TYPE.MOVING: return item.count > 0 ? "M>" : "M<";
+            case PMapData.E_TYPE.ZOMBIE: return "Z" + item.count;
+            case PMapData.E_TYPE.BOMB: return "T" + item.value + ":" + item.count;
+            case PMapData.E_TYPE.ARROW: return "A" + item.value;
+            case PMapData.E_TYPE.VIRUS: return "D" + item.value;
+            default: return item.special.ToString()[0] + item.value.ToString();
         }
     }
 }

@@ -2,9 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Reuses objects made from Resources prefabs. Add hands out an inactive object under the holder,
-/// taken back from the pool or newly made; Delete deactivates it and keeps it for the next Add of
-/// the same prefab. The caller activates what it gets.
+/// Reuses objects made from Resources prefabs. Add hands out an object under the holder: one taken
+/// back from the pool comes inactive, a newly made one as Instantiate made it (its scripts awake);
+/// Delete deactivates it and keeps it for the next Add of the same prefab. The caller activates what
+/// it gets.
 /// </summary>
 public class GPoolManager : GSingletonMono<GPoolManager>
 {
@@ -35,7 +36,6 @@ public class GPoolManager : GSingletonMono<GPoolManager>
             if (null == go)
                 return null;
 
-            go.SetActive(false);
             m_hashPath[go] = pathPrefab;
         }
 

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// 블록 아이템: a piece on a board slot (pet, rocket, bomb, unicorn). It moves to targetPos and
-/// disables itself there; a matched piece plays its match animation (aniMatch) and leaves its slot
-/// when the animation ends. NGUI's press and drag on it go to PPlayManager.
+/// 블록 아이템: a piece on a board slot (pet, rocket, bomb, unicorn, or an obstacle of the level). It
+/// moves to targetPos and disables itself there; a matched piece plays its match animation (aniMatch)
+/// and leaves its slot when the animation ends. NGUI's press and drag on it go to PPlayManager.
 /// </summary>
 public class PBlockItem : MonoBehaviour {
 	/// <summary>
@@ -41,6 +41,29 @@ public class PBlockItem : MonoBehaviour {
 	public E_SPECIAL special { get; set; }
 	public E_TYPE type { get; set; }
 	public PMapData.E_TYPE mapType { get; set; }
+	/// <summary>
+	/// The turns left of a bomb, the hits left of a zombie, the way a moving object walks (1 or -1).
+	/// </summary>
+	public int count { get; set; }
+
+	/// <summary>
+	/// Bottles, zombies and moving objects stay where they are; pieces fall past them.
+	/// </summary>
+	public bool fixedPos {
+		get { return PMapData.E_TYPE.SEED_BOTTLE == mapType || PMapData.E_TYPE.VIRUS_BOTTLE == mapType || PMapData.E_TYPE.ZOMBIE == mapType || PMapData.E_TYPE.MOVING == mapType; }
+	}
+	public bool swapable {
+		get { return false == fixedPos && PMapData.E_TYPE.VIRUS != mapType && false == aniMatch && false == enabled; }
+	}
+	/// <summary>
+	/// Pets, bombs, arrow pets, rockets and bombs match by colour; a unicorn doesn't.
+	/// </summary>
+	public bool matchable {
+		get {
+			if(true == aniMatch || 0 >= value) { return false; }
+			return PMapData.E_TYPE.PET == mapType || PMapData.E_TYPE.BOMB == mapType || PMapData.E_TYPE.ARROW == mapType || (E_TYPE.Special == type && E_SPECIAL.Unicorn != special);
+		}
+	}
 
 	private E_MOTION m_eMotion = E_MOTION.Idle;
 	public E_MOTION motion {
@@ -110,11 +133,20 @@ public class PBlockItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts the match animation; the piece leaves its slot when it ends.
+	/// Starts the match animation, or an effect of fTime seconds; the piece leaves its slot when it
+	/// ends.
 	/// </summary>
-	public void Match() {
+	public void Match(float fTime = 0f) {
 		aniMatch = true;
-		animator.SetTrigger(ANI_MATCH);
+		if(0f < fTime) {
+			StartCoroutine(OnMatchTime(fTime));
+		} else {
+			animator.SetTrigger(ANI_MATCH);
+		}
+	}
+	private System.Collections.IEnumerator OnMatchTime(float fTime) {
+		yield return new WaitForSeconds(fTime);
+		Remove();
 	}
 
 	/// <summary>

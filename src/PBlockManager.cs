@@ -14,6 +14,7 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 	public PBlockSlot[] slots { get; set; }
 
 	private Transform m_tmBoard;
+	private List<PBlockSlot> m_listTurnMoving = new List<PBlockSlot>();
 
 
 	//==========================================================
@@ -55,15 +56,27 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 	}
 	private void _CreateCellItem(PBlockSlot slot, string strCell) {
 		PMapData.E_TYPE eType = PMapData.E_TYPE.PET;
+		int nValue = 0;
+		int nCount = 1;
 		switch(strCell[0]) {
 		case '.': return;
-		case 'H': eType = PMapData.E_TYPE.Special_Horz; break;
-		case 'V': eType = PMapData.E_TYPE.Special_Vert; break;
-		case 'B': eType = PMapData.E_TYPE.Special_Bomb; break;
-		case 'U': eType = PMapData.E_TYPE.Special_Unicorn; break;
+		case 'H': eType = PMapData.E_TYPE.Special_Horz; nValue = int.Parse(strCell.Substring(1)); break;
+		case 'V': eType = PMapData.E_TYPE.Special_Vert; nValue = int.Parse(strCell.Substring(1)); break;
+		case 'B': eType = PMapData.E_TYPE.Special_Bomb; nValue = int.Parse(strCell.Substring(1)); break;
+		case 'U': eType = PMapData.E_TYPE.Special_Unicorn; nValue = int.Parse(strCell.Substring(1)); break;
+		case 'C': eType = PMapData.E_TYPE.CARROT; break;
+		case 'I': eType = PMapData.E_TYPE.VACCINE; break;
+		case 'S': eType = PMapData.E_TYPE.SEED; break;
+		case 'O': eType = PMapData.E_TYPE.SEED_BOTTLE; break;
+		case 'Q': eType = PMapData.E_TYPE.VIRUS_BOTTLE; break;
+		case 'M': eType = PMapData.E_TYPE.MOVING; break;
+		case 'Z': eType = PMapData.E_TYPE.ZOMBIE; nCount = int.Parse(strCell.Substring(1)); break;
+		case 'T': eType = PMapData.E_TYPE.BOMB; nCount = int.Parse(strCell.Substring(1)); nValue = Random.Range(0, map.petCount) + 1; break;
+		case 'A': eType = PMapData.E_TYPE.ARROW; nValue = Random.Range(0, map.petCount) + 1; break;
+		case 'D': eType = PMapData.E_TYPE.VIRUS; nValue = Random.Range(0, map.petCount) + 1; break;
+		default: nValue = int.Parse(strCell); break;
 		}
-		int nValue = (PMapData.E_TYPE.PET == eType) ? int.Parse(strCell) : int.Parse(strCell.Substring(1));
-		PBlockItem.Create(slot, eType, Vector3.zero, nValue);
+		PBlockItem.Create(slot, eType, Vector3.zero, nValue).count = nCount;
 	}
 
 	public PBlockSlot FindSlot(int x, int y) {
@@ -81,7 +94,7 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 		return slotDrag;
 	}
 	private bool _IsSwapable(PBlockItem item) {
-		return null != item && false == item.aniMatch && false == item.enabled;
+		return null != item && item.swapable;
 	}
 
 	public bool IsSlotWait() {
@@ -109,7 +122,14 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 	}
 
 	public bool IsInMonsterBlock() {
-		return false;
+		return 0 < _FindItems(PMapData.E_TYPE.ZOMBIE).Count;
+	}
+	private List<PBlockSlot> _FindItems(PMapData.E_TYPE eType) {
+		List<PBlockSlot> listSlot = new List<PBlockSlot>();
+		for(int i = 0; i < slots.Length; i++) {
+			if(null != slots[i] && null != slots[i].item && false == slots[i].item.aniMatch && eType == slots[i].item.mapType) { listSlot.Add(slots[i]); }
+		}
+		return listSlot;
 	}
 
 	/// <summary>
@@ -287,16 +307,22 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 		}
 		return listLine;
 	}
-	/// <summary>
-	/// Pets, rockets and bombs match by colour; a unicorn doesn't.
-	/// </summary>
 	private bool _IsMatchable(PBlockSlot slot) {
-		if(null == slot || null == slot.item || true == slot.item.aniMatch || 0 >= slot.item.value) { return false; }
-		return PMapData.E_TYPE.PET == slot.item.mapType || (PBlockItem.E_TYPE.Special == slot.item.type && PBlockItem.E_SPECIAL.Unicorn != slot.item.special);
+		return null != slot && null != slot.item && slot.item.matchable;
 	}
 
+	/// <summary>
+	/// The slots around (x, y) holding a normal pet, in random order.
+	/// </summary>
 	public List<PBlockSlot> FindSeedEnableSlot(int x, int y) {
-		return new List<PBlockSlot>();
+		List<PBlockSlot> listSlot = new List<PBlockSlot>();
+		for(int yy = y - 1; yy <= y + 1; yy++) {
+			for(int xx = x - 1; xx <= x + 1; xx++) {
+				PBlockSlot slot = FindSlot(xx, yy);
+				if(true == _IsNormalPet(slot) && 0 == slot.wait) { listSlot.Insert(Random.Range(0, listSlot.Count + 1), slot); }
+			}
+		}
+		return listSlot;
 	}
 
 	public void ChangeItem(PBlockItem item, PMapData.E_TYPE eType, int nValue = 0) {
@@ -305,9 +331,10 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 	}
 
 	/// <summary>
-	/// Lets the pieces fall into the empty slots below them (through cells with no slot) and fills
-	/// the columns from the top with new random pets; every slot that gets a piece is added to
-	/// listCheck. True while pieces are still matching or moving.
+	/// Lets the pieces fall into the empty slots below them (past cells with no slot and pieces that
+	/// stay in place) and fills the columns from the top with new random pets; every slot that gets a
+	/// piece is added to listCheck. Once all have landed, carrots and vaccines at the bottom leave.
+	/// True while pieces are still matching or moving.
 	/// </summary>
 	public bool UpdateSlotMovingItem(List<PBlockSlot> listCheck) {
 		for(int i = 0; i < slots.Length; i++) {
@@ -322,7 +349,7 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 				PBlockSlot slotFrom = null;
 				for(int yy = y - 1; yy >= 0 && null == slotFrom; yy--) {
 					PBlockSlot slotUp = FindSlot(x, yy);
-					if(null != slotUp && null != slotUp.item) { slotFrom = slotUp; }
+					if(null != slotUp && null != slotUp.item && false == slotUp.item.fixedPos) { slotFrom = slotUp; }
 				}
 				if(null == slotFrom) {
 					nEmpty++;
@@ -342,30 +369,95 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 			}
 		}
 
+		if(false == IsEndMovingItem()) { return true; }
+		bool IsArrive = false;
 		for(int i = 0; i < slots.Length; i++) {
-			if(null != slots[i] && null != slots[i].item && true == slots[i].item.enabled) { return true; }
+			if(null != slots[i] && true == slots[i].DeleteArrive()) { IsArrive = true; }
 		}
-		return false;
+		return IsArrive;
 	}
 
+	/// <summary>
+	/// Counts every bomb down a turn; the explosion of the first that reaches zero, or null.
+	/// </summary>
 	public PFXAnimation UpdateBombCount() {
-		return null;
+		PFXAnimation fxAnimation = null;
+		List<PBlockSlot> listSlot = _FindItems(PMapData.E_TYPE.BOMB);
+		for(int i = 0; i < listSlot.Count; i++) {
+			listSlot[i].item.count--;
+			if(0 >= listSlot[i].item.count && null == fxAnimation) {
+				fxAnimation = PFXAnimation.Create("Prefabs/Fx/Block/Bomb/Fx-TimeBomb", listSlot[i].tmCache);
+			}
+		}
+		return fxAnimation;
 	}
 
+	/// <summary>
+	/// Picks the moving objects that walk this turn, each turning back where it can't go on; true when
+	/// any will.
+	/// </summary>
 	public bool SetTurnMovingItem() {
-		return false;
+		m_listTurnMoving = _FindItems(PMapData.E_TYPE.MOVING);
+		for(int i = m_listTurnMoving.Count - 1; i >= 0; i--) {
+			PBlockItem item = m_listTurnMoving[i].item;
+			if(null == _GetMovingTarget(m_listTurnMoving[i])) { item.count = -item.count; }
+			if(null == _GetMovingTarget(m_listTurnMoving[i])) { m_listTurnMoving.RemoveAt(i); }
+		}
+		return 0 < m_listTurnMoving.Count;
+	}
+	private PBlockSlot _GetMovingTarget(PBlockSlot slot) {
+		PBlockSlot slotTarget = FindSlot(slot.x + slot.item.count, slot.y);
+		return (null != slotTarget && true == _IsSwapable(slotTarget.item)) ? slotTarget : null;
 	}
 
+	/// <summary>
+	/// Walks the picked moving objects a cell, trading places with the piece there; true when any
+	/// did.
+	/// </summary>
 	public bool UpdateTurnMovingItem(List<PBlockSlot> listCheck) {
-		return false;
+		bool IsMove = false;
+		for(int i = 0; i < m_listTurnMoving.Count; i++) {
+			PBlockSlot slotTarget = _GetMovingTarget(m_listTurnMoving[i]);
+			if(null == slotTarget) { continue; }
+			_SwapMove(m_listTurnMoving[i], slotTarget, listCheck);
+			IsMove = true;
+		}
+		m_listTurnMoving.Clear();
+		return IsMove;
+	}
+	private void _SwapMove(PBlockSlot slotA, PBlockSlot slotB, List<PBlockSlot> listCheck) {
+		PBlockSlot.Swap(slotA, slotB);
+		slotA.item.targetPos = slotA.tmCache.localPosition;
+		slotB.item.targetPos = slotB.tmCache.localPosition;
+		if(false == listCheck.Contains(slotA)) { listCheck.Add(slotA); }
+		if(false == listCheck.Contains(slotB)) { listCheck.Add(slotB); }
 	}
 
 	public bool IsEndMovingItem() {
+		for(int i = 0; i < slots.Length; i++) {
+			if(null != slots[i] && null != slots[i].item && true == slots[i].item.enabled) { return false; }
+		}
 		return true;
 	}
 
+	/// <summary>
+	/// 좀비: each zombie (at most PConfig.MAX_CHANGE_ZOMBIE of them) takes the place of a random pet
+	/// next to it; true when any did.
+	/// </summary>
 	public bool ProcessTurn(List<PBlockSlot> listCheck) {
-		return false;
+		List<PBlockSlot> listZombie = _FindItems(PMapData.E_TYPE.ZOMBIE);
+		int nChange = 0;
+		for(int i = 0; i < listZombie.Count && nChange < PConfig.MAX_CHANGE_ZOMBIE; i++) {
+			PBlockSlot slot = listZombie[i];
+			List<PBlockSlot> listPet = new List<PBlockSlot>();
+			foreach(PBlockSlot slotNear in new PBlockSlot[] { FindSlot(slot.x - 1, slot.y), FindSlot(slot.x + 1, slot.y), FindSlot(slot.x, slot.y - 1), FindSlot(slot.x, slot.y + 1) }) {
+				if(true == _IsNormalPet(slotNear)) { listPet.Add(slotNear); }
+			}
+			if(0 == listPet.Count) { continue; }
+			_SwapMove(slot, listPet[Random.Range(0, listPet.Count)], listCheck);
+			nChange++;
+		}
+		return 0 < nChange;
 	}
 
 	/// <summary>

@@ -17,6 +17,11 @@ public class PMapData
         SEED,
         SEED_BOTTLE,
         VIRUS_BOTTLE,
+        VIRUS,          // an infected pet
+        ZOMBIE,
+        BOMB,           // a pet with a turn counter
+        MOVING,         // walks a cell along its row each turn
+        ARROW,          // an arrow pet: runs across its row when matched
         Special_Horz = 71,
         Special_Vert = 72,
         Special_Bomb = 73,
@@ -35,7 +40,10 @@ public class PMapData
     public PMapHeader header = new PMapHeader();
     /// <summary>
     /// The cells by row from the top, one code a cell: "x" no slot, "." a random pet, "1".."6" a pet
-    /// of that colour, "H"/"V"/"B" a rocket or bomb and "U" a unicorn followed by its colour.
+    /// of that colour, "H"/"V"/"B" a rocket or bomb and "U" a unicorn followed by its colour; "C" a
+    /// carrot, "I" a vaccine, "S" a seed, "O" a seed bottle, "Q" a virus bottle, "M" a moving object,
+    /// "Z" a zombie followed by its hits, "T" a bomb followed by its turns, and "A" an arrow pet and "D"
+    /// an infected pet, each of a random colour.
     /// </summary>
     public string[][] cells;
 

@@ -9,31 +9,50 @@ public class BoardTests
     // No three in a row and no swap that makes one.
     static readonly string[] NoMove = { "1 2 1 2 1 2", "3 4 3 4 3 4", "1 2 1 2 1 2", "3 4 3 4 3 4", "1 2 1 2 1 2", "3 4 3 4 3 4" };
 
-    static PBlockManager Board { get { return PBlockManager.Inst; } }
-    static PPlayManager Play { get { return PPlayManager.Inst; } }
+    internal static PBlockManager Board { get { return PBlockManager.Inst; } }
+    internal static PPlayManager Play { get { return PPlayManager.Inst; } }
 
-    /// <summary>A new player on stage 1, idle, with the board set to the given rows ("H1" a rocket, "U2" a unicorn).</summary>
-    static void Start(params string[] rows)
+    /// <summary>A new player on the stage, idle, with the board set to the given rows, in the level files'
+    /// codes ("x" and "." leave the slot as it is; an obstacle's number is its hits or turns, "T" a bomb of no colour).</summary>
+    internal static void Start(int stage, params string[] rows)
     {
         TestSupport.FreshPrefs();
         PStorage.Inst.Load();
         Engine.Seed(7);
-        TestSupport.PlayStage(1);
+        TestSupport.PlayStage(stage);
         Assert.Equal(PPlayManager.E_STATE.Idle, Play.state);
         for (int y = 0; y < rows.Length; ++y)
         {
             string[] cells = rows[y].Split(' ');
             for (int x = 0; x < cells.Length; ++x)
             {
-                PMapData.E_TYPE type = cells[x][0] == 'H' ? PMapData.E_TYPE.Special_Horz : cells[x][0] == 'U' ? PMapData.E_TYPE.Special_Unicorn : PMapData.E_TYPE.PET;
-                Board.FindSlot(x, y).item.Change(type, int.Parse(cells[x].Substring(type == PMapData.E_TYPE.PET ? 0 : 1)));
+                if (cells[x] == "x" || cells[x] == ".") continue;
+                PMapData.E_TYPE type = PMapData.E_TYPE.PET;
+                switch (cells[x][0])
+                {
+                    case 'H': type = PMapData.E_TYPE.Special_Horz; break;
+                    case 'U': type = PMapData.E_TYPE.Special_Unicorn; break;
+                    case 'C': type = PMapData.E_TYPE.CARROT; break;
+                    case 'O': type = PMapData.E_TYPE.SEED_BOTTLE; break;
+                    case 'Z': type = PMapData.E_TYPE.ZOMBIE; break;
+                    case 'T': type = PMapData.E_TYPE.BOMB; break;
+                }
+                int number = int.Parse("0" + cells[x].TrimStart('H', 'U', 'C', 'O', 'Z', 'T'));
+                PBlockItem item = Board.FindSlot(x, y).item;
+                item.Change(type, type == PMapData.E_TYPE.ZOMBIE || type == PMapData.E_TYPE.BOMB ? 0 : number);
+                item.count = number;
             }
         }
     }
 
+    static void Start(params string[] rows)
+    {
+        Start(1, rows);
+    }
+
     /// <summary>Drags the piece at (x, y) towards (x + dx, y + dy) as a finger does, then runs until play is idle
     /// again or the level is won or lost, noting every piece that was matched on the way.</summary>
-    static HashSet<PBlockItem> Drag(int x, int y, int dx, int dy)
+    internal static HashSet<PBlockItem> Drag(int x, int y, int dx, int dy)
     {
         GameObject item = Board.FindSlot(x, y).item.gameObject;
         item.SendMessage("OnPress", true);
@@ -44,17 +63,17 @@ public class BoardTests
         {
             Engine.Step();
             foreach (PBlockSlot slot in Board.slots)
-                if (slot.item != null && slot.item.aniMatch) matched.Add(slot.item);
+                if (slot != null && slot.item != null && slot.item.aniMatch) matched.Add(slot.item);
             if ((Play.state == PPlayManager.E_STATE.Idle && i > 30) || Play.state == PPlayManager.E_STATE.Success || Play.state == PPlayManager.E_STATE.Failure) break;
         }
         return matched;
     }
 
-    static List<PBlockItem> Pieces(Func<PBlockItem, bool> which)
+    internal static List<PBlockItem> Pieces(Func<PBlockItem, bool> which)
     {
         List<PBlockItem> list = new List<PBlockItem>();
         foreach (PBlockSlot slot in Board.slots)
-            if (which(slot.item)) list.Add(slot.item);
+            if (slot != null && slot.item != null && which(slot.item)) list.Add(slot.item);
         return list;
     }
 

@@ -143,7 +143,7 @@ public class LevelEndTests
         PWorldMapUIManager.Inst.uiPopupWorldNavi.gameObject.SetActive(true);
         PUIPopupLevel level = PWorldMapUIManager.Inst.uiPopupLevel;
         level.Init(1, 0, false);
-        Assert.Equal("Target 2,000", level.lbTarget.text);
+        Assert.Equal("Target 10,000", level.lbTarget.text);
         level.OnPlay();
         Engine.Step();
         TestSupport.RunUntilIdle();

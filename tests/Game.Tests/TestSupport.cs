@@ -19,11 +19,14 @@ static class TestSupport
         return dir;
     }
 
-    /// <summary>As in the player, the scene builder makes a loaded scene's objects before anything else hears of the load.</summary>
+    /// <summary>As in the player, the scene builder makes a loaded scene's objects before anything else hears of
+    /// the load, and the game starts with scene Intro (which makes the managers, the event settings among them).</summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void BuildScenesAsThePlayerDoes()
+    internal static void StartAsThePlayerDoes()
     {
         Engine.SceneBuilder = Scenes.Build;
+        FreshPrefs();
+        LoadScene("Intro");
     }
 
     /// <summary>Loads a scene and runs a second.</summary>
@@ -36,7 +39,6 @@ static class TestSupport
     /// <summary>Starts scene Level on a stage, as the level popup's play button does, and runs until play waits for the player.</summary>
     public static void PlayStage(int stageID)
     {
-        if (!PGameEventManager.IsValid()) LoadScene("Intro");
         PWorldMapManager.Inst.playStageIndex = stageID - 1;
         LoadScene("Level");
         RunUntilIdle();
