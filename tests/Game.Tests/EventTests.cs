@@ -15,8 +15,11 @@ public class EventTests
     {
         TestSupport.FreshPrefs();
         TestSupport.LoadScene("Intro");
+        if (PPlayManager.IsValid()) PPlayManager.Inst.Release();   // play left by an earlier test stops, as Level's unload does
         PStorage.Inst.Load();
         PWorldMapManager.Inst.nextPopup = false;
+        // The settings, as scene Intro's builder gives them (the manager may predate Intro in this process).
+        JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Settings/PGameEventManager").text, Events);
         foreach (StraweberryClear level in Events.StrawberryClearList) level.IsClearStrawberry = 0;
         Events.LevelClear = Events.GetFlower = 0;
         Events.IsRewardLevelClear = Events.IsRewardGetFlower = false;
