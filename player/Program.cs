@@ -207,7 +207,7 @@ static class Program
             for (int x = 0; x < board.map.width; ++x)
             {
                 PBlockSlot slot = board.FindSlot(x, y);
-                row += (slot == null ? "x" : slot.item == null ? "." : Code(slot.item)).PadRight(4);
+                row += (slot == null ? "x" : slot.item == null ? "." : Code(slot.item)).PadRight(3) + " ";
             }
             Console.WriteLine(string.Format("  {0}  {1}", y, row.TrimEnd()));
         }

@@ -1,7 +1,7 @@
 // Stand-in for VoxelBusters NativePlugins' settings (NPSettings, GameServicesSettings,
 // ApplicationSettings, IDContainer; SDK stand-in, see README): what the plugin's inspector would hold.
-// Game services know one leaderboard, "Leardboard" (the id the game asks for), and no achievements;
-// both lists can be set, e.g. by a test. An IDContainer names one leaderboard or achievement by its
+// Game services know one leaderboard, "Leardboard" (the id the game asks for), and the achievement of the
+// game's Achievements table, "LabComplete"; both lists can be set, e.g. by a test. An IDContainer names one leaderboard or achievement by its
 // global id; an achievement also says how many steps complete it (1 unless set). The store identifier
 // is a placeholder.
 namespace VoxelBusters.NativePlugins
@@ -20,7 +20,7 @@ namespace VoxelBusters.NativePlugins
     {
         public IDContainer[] LeaderboardIDCollection { get; set; } = new IDContainer[] { new IDContainer { GlobalID = "Leardboard" } };
 
-        public IDContainer[] AchievementIDCollection { get; set; } = new IDContainer[0];
+        public IDContainer[] AchievementIDCollection { get; set; } = new IDContainer[] { new IDContainer { GlobalID = "LabComplete" } };
     }
 
     public class ApplicationSettings
