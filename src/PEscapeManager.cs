@@ -33,7 +33,8 @@ public class PEscapeManager : GSingletonMono<PEscapeManager>
     public override void Awake()
     {
         base.Awake();
-        // A scene load destroys the scene's popups, so their entries go with them.
+        // A scene load destroys the scene's popups, so their entries go with them; popups the new
+        // scene opened already keep theirs.
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
@@ -44,7 +45,7 @@ public class PEscapeManager : GSingletonMono<PEscapeManager>
 
     void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
     {
-        Clear();
+        stack.RemoveAll(item => null == item.go);
     }
 
     /// <summary>
