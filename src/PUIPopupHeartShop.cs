@@ -99,6 +99,9 @@ public class PUIPopupHeartShop : PUIBase {
             GSingletonMono<PUserManager>.Inst.Heart -= 1;
             GSingletonMono<PPlayManager>.Inst.Reset();
             inGameContinue = false;
+            // The level's popup stayed open under the shop; play goes on without it.
+            GSingletonMono<PUIManager>.Inst.uiPopupLevelFail.gameObject.SetActive(false);
+            GSingletonMono<PUIManager>.Inst.uiPopupLevelClear.gameObject.SetActive(false);
         }
     }
 

@@ -248,9 +248,6 @@ public class PUIPopupLevelClear : PUIBase {
   public void OnRestart() {
     //다시하기 버튼
     if (0 >= PUserManager.Inst.Heart) {
-      // Hidden while the shop is open (first, so the back key's stack pops in order): buying
-      // restarts play, closing the shop shows the fail popup.
-      gameObject.SetActive(false);
       PWorldMapUIManager.Inst.uiPopupHeartShop.inGameContinue = true;
       PWorldMapUIManager.Inst.uiPopupHeartShop.gameObject.SetActive(true);
       PWorldMapUIManager.Inst.uiPopupHeartShop.Init(Restart);

@@ -61,9 +61,6 @@ public class PUIPopupLevelFail : PUIBase {
     // Same heart rule as on the clear popup: with no hearts, the shop opens and restarts after a
     // purchase.
     if (0 >= PUserManager.Inst.Heart) {
-      // Hidden while the shop is open (first, so the back key's stack pops in order): buying
-      // restarts play, closing the shop shows the fail popup.
-      gameObject.SetActive(false);
       PWorldMapUIManager.Inst.uiPopupHeartShop.inGameContinue = true;
       PWorldMapUIManager.Inst.uiPopupHeartShop.gameObject.SetActive(true);
       PWorldMapUIManager.Inst.uiPopupHeartShop.Init(Restart);

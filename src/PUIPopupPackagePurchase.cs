@@ -51,6 +51,9 @@ public class PUIPopupPackagePurchase : PUIBase
 		GSingletonMono<PUserManager>.Inst.Berry -= m_nPrice;
 		for (int i = 0; i < m_listType.Count; i++)
 			GSingletonMono<PItemManager>.Inst.Add(m_listType[i], m_listQty[i]);
+		// The HUD's booster slots show the new amounts.
+		foreach (PUIItemSlot slot in GSingletonMono<PUIManager>.Inst.tmHud.GetComponentsInChildren<PUIItemSlot>())
+			slot.UpdateAmount();
 		gameObject.SetActive(false);
 	}
 

@@ -76,11 +76,21 @@ public class LevelEndTests
         PPlayManager.Inst.score = 500;
         fail.Show();
         User.Heart = 0;
-        User.Berry = 144;
+        User.Berry = 143;
 
-        fail.OnRestart();
+        fail.OnRestart();   // too few berries: the notice, then the fail popup again
         PUIPopupHeartShop shop = PWorldMapUIManager.Inst.uiPopupHeartShop;
         Assert.True(shop.gameObject.activeSelf);
+        shop.OnBuy();
+        Assert.True(PWorldMapUIManager.Inst.uiPopupNotEnoughBerry.gameObject.activeSelf);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Assert.False(PWorldMapUIManager.Inst.uiPopupNotEnoughBerry.gameObject.activeSelf);
+        Assert.True(fail.gameObject.activeSelf);
+        Assert.Equal(0, User.Heart);
+
+        User.Berry = 144;
+        fail.OnRestart();
         shop.OnBuy();
         TestSupport.RunUntilIdle();
 
@@ -106,6 +116,7 @@ public class LevelEndTests
         package.OnBuy();
         Assert.Equal(PConfig.INIT_BERRY - 30, User.Berry);
         Assert.Equal(snatch + 2, PItemManager.Inst.GetAmount(PItemManager.E_TYPE.PetDelete));
+        Assert.Equal((snatch + 2).ToString(), GameObject.Find("ItemSlot-PetDelete").GetComponent<PUIItemSlot>().uiLabelAmount.text);
         Assert.False(package.gameObject.activeSelf);
 
         clear.OnPackageGood2();
