@@ -27,12 +27,12 @@ public class PUIPopupLabCloverConfirm : PUIBase
     }
 
     /// <summary>
-    /// The callback runs before the popup hides.
+    /// The popup hides before the callback runs, so a notice the callback opens stays on top.
     /// </summary>
     public void OnYes()
     {
-        if (null != cbYes) cbYes();
         this.gameObject.SetActive(false);
+        if (null != cbYes) cbYes();
     }
 
     public void OnNo()

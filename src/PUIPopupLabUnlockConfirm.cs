@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Yes runs cbYes then hides; No and the back key just hide.
+/// Yes hides then runs cbYes; No and the back key just hide.
 /// </summary>
 public class PUIPopupLabUnlockConfirm : PUIBase
 {
@@ -20,8 +20,8 @@ public class PUIPopupLabUnlockConfirm : PUIBase
 
     public void OnYes()
     {
-        if (null != cbYes) cbYes();
         this.gameObject.SetActive(false);
+        if (null != cbYes) cbYes();
     }
 
     public void OnNo()

@@ -4,7 +4,8 @@
 // too) on every script of the object.
 // Placeholder objects (made from a blank prefab that Resources.Load handed out, and the children such an
 // object makes) stand for art whose content is missing: GetComponent<T>() and GetComponentInChildren<T>()
-// add T when it is missing, and transform.Find makes the children it is asked for.
+// add T when it is missing (but not a sibling of a game script it holds, see CanGrow), and transform.Find
+// makes the children it is asked for.
 using System;
 using System.Collections.Generic;
 
@@ -73,7 +74,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_components)
                 if (!c.m_destroyed && c is T t) return t;
-            if (m_placeholder && CanAddType(typeof(T))) return (T)(object)AddComponent(typeof(T));
+            if (CanGrow(typeof(T))) return (T)(object)AddComponent(typeof(T));
             return default(T);
         }
 
@@ -81,7 +82,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-            if (m_placeholder && CanAddType(type)) return AddComponent(type);
+            if (CanGrow(type)) return AddComponent(type);
             return null;
         }
 
@@ -96,7 +97,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T found = FindInChildren<T>(this);
-            if (found == null && m_placeholder && CanAddType(typeof(T))) return (T)(object)AddComponent(typeof(T));
+            if (found == null && CanGrow(typeof(T))) return (T)(object)AddComponent(typeof(T));
             return found;
         }
 
@@ -129,6 +130,18 @@ namespace UnityEngine
                 if (!c.m_destroyed && c is T t) list.Add(t);
             foreach (Transform child in go.m_transform.m_children)
                 Collect(child.gameObject, includeInactive, list);
+        }
+
+        // A placeholder grows what is asked of it, but as a prefab carries one game script of a family: one
+        // that holds a script whose base class is a game class does not grow a sibling of it (the same
+        // base), e.g. a list node is either its "win" or its "defeat" kind.
+        bool CanGrow(Type t)
+        {
+            if (!m_placeholder || !CanAddType(t)) return false;
+            if (t.BaseType.Assembly == typeof(GameObject).Assembly) return true;
+            foreach (Component c in m_components)
+                if (!c.m_destroyed && c.GetType().BaseType == t.BaseType) return false;
+            return true;
         }
 
         internal static bool CanAddType(Type t)

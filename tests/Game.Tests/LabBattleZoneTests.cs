@@ -49,6 +49,11 @@ public class LabBattleZoneTests
         PWorldMapUIManager.Inst.uiPopupLabUnlockConfirm.OnYes();
         Assert.True(PWorldMapUIManager.Inst.uiPopupNotEnoughBerry.gameObject.activeSelf);
         Assert.True(lab.Get(4).isLock());
+        Engine.PressKey(KeyCode.Escape);   // the notice closes, then the lab
+        Engine.Run(0.1f);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Assert.False(PWorldMapUIManager.Inst.uiPopupLab.gameObject.activeSelf);
 
         // The stored expiry has passed; node 5 succeeds one roll in two (Lab.csv).
         lab.GetTimer(5).Attach("1|2");
@@ -132,6 +137,16 @@ public class LabBattleZoneTests
         popup.OnActivity();
         Assert.Equal(4, bz.activity);
         Assert.Equal(0, PUserManager.Inst.Clover);
+
+        // Two wins among defeats: both rewards arrive, each through a win node's own view.
+        for (int i = 0; i < 4; ++i) { bz.GetStatus(i).isWin = i % 2 == 1; bz.GetStatus(i).type = PItemManager.E_TYPE.Bomb; bz.GetStatus(i).count = 1; }
+        popup.OnClose();
+        popup.gameObject.SetActive(true);
+        int bombs = PItemManager.Inst.GetAmount(PItemManager.E_TYPE.Bomb);
+        popup.grid.GetComponentInChildren<PUIBattleZoneWin>().OnReceive();
+        popup.grid.GetComponentInChildren<PUIBattleZoneWin>().OnReceive();
+        Assert.Equal(bombs + 2, PItemManager.Inst.GetAmount(PItemManager.E_TYPE.Bomb));
+        Assert.Equal(2, bz.GetStatusCount());
 
         bz.Save(false);
         Pass("pvz_btz_timer", 400);
