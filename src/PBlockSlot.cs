@@ -33,7 +33,7 @@ public class PBlockSlot : MonoBehaviour {
 	/// pet counts for its mission, hits the slots next to it and plays its match animation. Obstacles
 	/// take the hit whether it comes from the slot or from a match next to it (IsNear, which pets
 	/// ignore): a zombie loses a hit, a seed bottle sows seeds, a virus bottle infects a pet next to
-	/// it, and seeds, infected pets and moving objects are cleared; carrots and vaccines only leave at
+	/// it that stays on the board (OnVirusBottle), and seeds, infected pets and moving objects are cleared; carrots and vaccines only leave at
 	/// the bottom. IsDirect takes the piece off at once.
 	/// </summary>
 	public bool DeleteItem(int nValue, bool IsDirect = false, bool IsNear = false) {
@@ -47,8 +47,7 @@ public class PBlockSlot : MonoBehaviour {
 			GSingletonMono<PPlayManager>.Inst.AddSeedBottle(this);
 			return false;
 		case PMapData.E_TYPE.VIRUS_BOTTLE:
-			List<PBlockSlot> listSlot = GSingletonMono<PBlockManager>.Inst.FindSeedEnableSlot(x, y);
-			if(0 < listSlot.Count) { PFXAnimation.Create("Prefabs/Fx/Block/Virus/Fx-Virus", tmCache, listSlot[0], (int)PMapData.E_TYPE.VIRUS); }
+			StartCoroutine(OnVirusBottle());
 			return false;
 		case PMapData.E_TYPE.ZOMBIE:
 			item.count--;
@@ -84,6 +83,16 @@ public class PBlockSlot : MonoBehaviour {
 		if(EMission.None != eMission) { GSingletonMono<PPlayManager>.Inst.UpdateMission(eMission); }
 		item.Match(fTime);
 		return true;
+	}
+
+	/// <summary>
+	/// 바이러스 물병: infects a pet next to it once the step that hit it has deleted its pieces, so the
+	/// pet it picks is one that stays on the board.
+	/// </summary>
+	private IEnumerator OnVirusBottle() {
+		while(PPlayManager.E_STATE.BlockDelete == GSingletonMono<PPlayManager>.Inst.state || PPlayManager.E_STATE.UseItem == GSingletonMono<PPlayManager>.Inst.state) { yield return null; }
+		List<PBlockSlot> listSlot = GSingletonMono<PBlockManager>.Inst.FindSeedEnableSlot(x, y);
+		if(0 < listSlot.Count) { PFXAnimation.Create("Prefabs/Fx/Block/Virus/Fx-Virus", tmCache, listSlot[0], (int)PMapData.E_TYPE.VIRUS); }
 	}
 
 	/// <summary>

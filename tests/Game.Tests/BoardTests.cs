@@ -34,10 +34,11 @@ public class BoardTests
                     case 'U': type = PMapData.E_TYPE.Special_Unicorn; break;
                     case 'C': type = PMapData.E_TYPE.CARROT; break;
                     case 'O': type = PMapData.E_TYPE.SEED_BOTTLE; break;
+                    case 'Q': type = PMapData.E_TYPE.VIRUS_BOTTLE; break;
                     case 'Z': type = PMapData.E_TYPE.ZOMBIE; break;
                     case 'T': type = PMapData.E_TYPE.BOMB; break;
                 }
-                int number = int.Parse("0" + cells[x].TrimStart('H', 'U', 'C', 'O', 'Z', 'T'));
+                int number = int.Parse("0" + cells[x].TrimStart('H', 'U', 'C', 'O', 'Q', 'Z', 'T'));
                 PBlockItem item = Board.FindSlot(x, y).item;
                 item.Change(type, type == PMapData.E_TYPE.ZOMBIE || type == PMapData.E_TYPE.BOMB ? 0 : number);
                 item.count = number;

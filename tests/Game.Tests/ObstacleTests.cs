@@ -47,6 +47,20 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void AHitVirusBottleInfectsAPetNextToItThatStaysOnTheBoard()
+    {
+        for (int seed = 1; seed <= 8; ++seed)
+        {
+            BoardTests.Start(3, With(3, 3, "Q"));
+            Engine.Seed(seed);
+
+            BoardTests.Drag(3, 1, 0, 1);   // the match at (2..4, 2) is next to the bottle
+
+            Assert.Contains(BoardTests.Pieces(p => p.mapType == PMapData.E_TYPE.VIRUS), p => System.Math.Abs(p.slot.x - 3) <= 1 && System.Math.Abs(p.slot.y - 3) <= 1);
+        }
+    }
+
+    [Fact]
     public void ACarrotReachingTheBottomCountsForItsMission()
     {
         // Swapping (2, 5) down makes 2 2 2 at (1..3, 6), under the carrot at (1, 5).
