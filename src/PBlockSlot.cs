@@ -33,8 +33,8 @@ public class PBlockSlot : MonoBehaviour {
 	/// pet counts for its mission, hits the slots next to it and plays its match animation. Obstacles
 	/// take the hit whether it comes from the slot or from a match next to it (IsNear, which pets
 	/// ignore): a zombie loses a hit, a seed bottle sows seeds, a virus bottle infects a pet next to
-	/// it that stays on the board (OnVirusBottle), and seeds, infected pets and moving objects are cleared; carrots and vaccines only leave at
-	/// the bottom. IsDirect takes the piece off at once.
+	/// it that stays on the board (OnVirusBottle), and seeds, infected pets and moving objects are
+	/// cleared; carrots and vaccines only leave at the bottom. IsDirect takes the piece off at once.
 	/// </summary>
 	public bool DeleteItem(int nValue, bool IsDirect = false, bool IsNear = false) {
 		if(null == item || true == item.aniMatch) { return false; }
