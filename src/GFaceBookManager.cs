@@ -198,6 +198,8 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
     public void Request(func onCallback, string message, string requestID, string objectID, string data, string title)
     {
         m_onCallback = onCallback;
+        // An app request reports its own result, so no publish login is chained from it.
+        m_IsPublishActions = false;
         // requestID is a comma-separated list of recipients, split into the recipient array. A
         // null requestID throws here.
         FB.AppRequest(message, OGActionType.SEND, objectID, requestID.Split(','), data, title, callback: HandleResult);
@@ -461,9 +463,9 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
     void OnHideUnity(bool isGameShown)
     {
         if (isGameShown)
-            Time.timeScale = 0;
-        else
             Time.timeScale = 1;
+        else
+            Time.timeScale = 0;
     }
 
     /// <summary>
@@ -501,8 +503,11 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
                 else
                 {
                     // Add throws if the URL is already cached. That cannot happen through
-                    // GetPicture, which starts only one download per URL.
-                    m_hashPicture.Add(url, www.texture);
+                    // GetPicture, which starts only one download per URL. Each read of www.texture
+                    // makes a new texture, so it is read once and the request released.
+                    Texture2D texture = www.texture;
+                    www.Dispose();
+                    m_hashPicture.Add(url, texture);
                     
                     List<funcTexture> listCB = null;
                     if (m_hashPictureCallback.TryGetValue(url, out listCB))
@@ -511,7 +516,7 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
                         while (i < iMax)
                         {
                             if (null != listCB[i])
-                                listCB[i](www.texture);
+                                listCB[i](texture);
                             
                             ++i;
                         }

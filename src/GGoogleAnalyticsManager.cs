@@ -38,8 +38,7 @@ public class GGoogleAnalyticsManager : GSingletonMono<GGoogleAnalyticsManager>
     {
         if(null == GoogleAnalyticsV4.instance)
             return;
-        // Sends two screen hits: one from the title, one built from screenName.
-        GoogleAnalyticsV4.instance.LogScreen(title);
+        // Sends one screen hit, built from screenName.
         GoogleAnalyticsV4.instance.LogScreen(new AppViewHitBuilder().SetScreenName(screenName));
     }
     // 이벤트뷰 호출

@@ -36,6 +36,7 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 	{
 		public TapjoyUnity.TJPlacement	placement ;
 		public bool						IsReady ;
+		public bool						IsFailed ;	// the request failed or brought no content
 
 		public S_Placement(){}
 	}
@@ -142,6 +143,7 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 			stPlacement.placement = TapjoyUnity.TJPlacement.CreatePlacement(strName) ;
 			m_hashPlacement.Add( strName, stPlacement ) ;
 		}
+		stPlacement.IsFailed = false ;
 		stPlacement.placement.RequestContent() ;
 	}
 	public void ShowPlacement( string strName, funcVideo onVideoCB = null )
@@ -200,6 +202,11 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 	}
 	public void OnPlacementRequestFailure(TapjoyUnity.TJPlacement placement, string error)
 	{
+		S_Placement		stPlacement = null ;
+		if( true == m_hashPlacement.TryGetValue( placement.GetName(), out stPlacement ) )
+		{
+			stPlacement.IsFailed = true ;
+		}
 	}
 	public void OnPlacementContentReady(TapjoyUnity.TJPlacement placement)
 	{
@@ -214,6 +221,11 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 		else
 		{
 			Debug.Log("C#: no content");
+			S_Placement		stPlacement = null ;
+			if( true == m_hashPlacement.TryGetValue( placement.GetName(), out stPlacement ) )
+			{
+				stPlacement.IsFailed = true ;
+			}
 		}
 	}
 	public void OnPlacementContentShow(TapjoyUnity.TJPlacement placement)
@@ -225,6 +237,7 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 		if( true == m_hashPlacement.TryGetValue( placement.GetName(), out stPlacement ) )
 		{
 			stPlacement.IsReady = false ;
+			stPlacement.IsFailed = false ;
 			stPlacement.placement.RequestContent() ;
 		}
 
@@ -321,12 +334,17 @@ public class GTapJoyManager : GSingletonMono<GTapJoyManager>
 
 	private System.Collections.IEnumerator OnWaitPlacement( S_Placement stPlacement )
 	{
-		while( false == stPlacement.IsReady )
+		// A failed request ends the wait and reports an error to the video callback.
+		while( false == stPlacement.IsReady && false == stPlacement.IsFailed )
 		{
 			yield return null ;
 		}
 
-		stPlacement.placement.ShowContent() ;
+		if( true == stPlacement.IsReady ){
+			stPlacement.placement.ShowContent() ;
+		}else if( null != m_onVideoCB ){
+			m_onVideoCB(true) ;
+		}
 	}
 
 	private void OnReqGetCurrencyBalance()

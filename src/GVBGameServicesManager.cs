@@ -360,23 +360,21 @@ public class GVBGameServicesManager : GSingletonMono<GVBGameServicesManager>
 
 	void OnLoadAchievementsCB (Achievement[] _achievements, string _error)
 	{
-        // Runs before m_hashAchievement is updated, so FindAchievement inside the callback still
-        // returns the previous state.
-        if (null != m_onAchievement)
-            m_onAchievement(!string.IsNullOrEmpty(_error));
-
 		if (!string.IsNullOrEmpty(_error))
 		{
             Debug.LogError(_error);
-			return;
 		}
-
-		if (null != _achievements)
+		else if (null != _achievements)
 		{
             int iMax = _achievements.Length;
             for (int i = 0; i < iMax; ++i)
                 m_hashAchievement[_achievements[i].GlobalIdentifier] = _achievements[i];
 		}
+
+        // Runs after m_hashAchievement is updated, so FindAchievement inside the callback sees the
+        // loaded achievements.
+        if (null != m_onAchievement)
+            m_onAchievement(!string.IsNullOrEmpty(_error));
 	}
 	
 	#region Event Listner Methods

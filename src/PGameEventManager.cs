@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// One dated event. StartDate and EndDate strings are parsed into StartTime and EndTime in
@@ -98,15 +99,15 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
     {
         for (int i = 0; i < EL.Count; i++)
         {
-            // Convert.ToDateTime uses the current culture, so an "MM-dd-yyyy" string can parse
-            // differently or throw on devices with other date formats.
-            EL[i].StartTime = Convert.ToDateTime(EL[i].StartDate);
-            EL[i].EndTime = Convert.ToDateTime(EL[i].EndDate);
+            // Parsed with the invariant culture, so an "MM-dd-yyyy" string reads the same on every
+            // device whatever its date format.
+            EL[i].StartTime = Convert.ToDateTime(EL[i].StartDate, CultureInfo.InvariantCulture);
+            EL[i].EndTime = Convert.ToDateTime(EL[i].EndDate, CultureInfo.InvariantCulture);
             Debug.Log("Start Date " + EL[i].StartTime.ToString());
             Debug.Log("End Date " + EL[i].EndTime.ToString());
         }
-        HeratEvent.StartTime = Convert.ToDateTime(HeratEvent.StartDate);
-        HeratEvent.EndTime = Convert.ToDateTime(HeratEvent.EndDate);
+        HeratEvent.StartTime = Convert.ToDateTime(HeratEvent.StartDate, CultureInfo.InvariantCulture);
+        HeratEvent.EndTime = Convert.ToDateTime(HeratEvent.EndDate, CultureInfo.InvariantCulture);
         Debug.Log("Day : " + HeratEvent.StartTime.Day);
         Debug.Log("Start Date " + HeratEvent.StartTime.ToString());
         Debug.Log("End Date " + HeratEvent.EndTime.ToString());
@@ -154,9 +155,9 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
         // Sorting happens only after all three seeds have been expanded; sorting earlier would
         // change which entries sit at indexes 0 to 2.
         HeratEvent.TargetDays.Sort();
-        // Both bounds are exclusive, and days are matched by day of month only, so this assumes
-        // the event stays inside a single month.
-        if (DateTime.Compare(now, HeratEvent.StartTime) > 0 && DateTime.Compare(now, HeratEvent.EndTime) < 0)
+        // The window runs from the start date's midnight to the end of the end date, and days are
+        // matched by day of month only, so this assumes the event stays inside a single month.
+        if (DateTime.Compare(now, HeratEvent.StartTime) > 0 && DateTime.Compare(now, HeratEvent.EndTime.AddDays(1)) < 0)
         {
             for (int i = 0; i < HeratEvent.TargetDays.Count; i++)
             {

@@ -289,10 +289,11 @@ public class PLabManager : GSingletonMono<PLabManager>
     void _AddNotification(int idx, long fireAfterSec)
     {
         if (!GSingletonMono<PUserManager>.Inst.push) return;
+        _RemoveNotification(idx);
         // 연구 완료.
         var guid = GSingletonMono<GVBNotificationManager>.Inst.Add(string.Empty, string.Empty, Localization.Get("LabManager_notice"), Localization.Get("LabManager_done"), Localization.Get("LabManager_get"), string.Empty, fireAfterSec);
-        // Only the latest guid per node is kept; calling again overwrites the stored guid without
-        // removing the older reminder. Save is forced so the guid survives an app kill.
+        // Only the latest guid per node is kept; the older reminder is removed above before its guid
+        // is overwritten. Save is forced so the guid survives an app kill.
         GCryptPlayerPrefs.SetString(_GetPlayerPrefsID(idx), guid);
         GCryptPlayerPrefs.Save();
         Debug.LogWarning("PLabManager::_AddNotification="+idx+" time="+System.DateTime.Now.AddSeconds(fireAfterSec).ToString());

@@ -281,9 +281,9 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 				fTime += Time.deltaTime;
 				if(fTimeHintWait <= fTime) {
 					for(int i = 0, max = listHint.Count; i < max; i++) {
-						// A hinted block that disappeared drops this hint from the list. When none
-						// remain, the loop exits.
-						if(null == listHint[i].item) { listHints.RemoveAt(nSel); break; }
+						// A hinted block that disappeared drops this hint from the list and another is
+						// chosen. When none remain, the loop exits.
+						if(null == listHint[i].item) { listHints.RemoveAt(nSel); nSel = Random.Range(0, listHints.Count); break; }
 						listHint[i].item.motion = PBlockItem.E_MOTION.Hint;
 					}
 					break;
@@ -522,7 +522,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		// UPDATE.
 		for(int i = nBegin; i < nEnd; i++) {
-			m_listCheck[i].DeleteItem(nValue);
+			if(m_listCheck[i].DeleteItem(nValue)) { listAniItem.Add(m_listCheck[i].item); }
 			if(0 == i % 3) { yield return new WaitForSeconds(0.05f); }
 		}
 		while(0 < listAniItem.Count) {

@@ -166,12 +166,12 @@ public class PStorage : GSingletonMono<PStorage>
         Debug.Log("OnDidSynchroniseCB success=" + success);
         // Re-enabled on success and on failure, so local autosave always resumes.
         enabled = true;
-        // Only a successful sync started by LoadCloud applies cloud data; a failed one leaves
-        // m_IsReload set, and later LoadCloud calls return true without syncing.
+        // Only a successful sync started by LoadCloud applies cloud data; a failed one clears
+        // m_IsReload too, so a later LoadCloud syncs again.
         if (success && m_IsReload) { 
             _LoadCloud(); 
-            m_IsReload = false;
         }
+        m_IsReload = false;
         if (null != m_callbackCloud) {
             m_callbackCloud(success);
         }

@@ -167,6 +167,7 @@ public class PUIPopupAppOption : PUIBase {
 			GSingletonMono<GGoogleAnalyticsManager>.Inst.Log("Contents", "CloudService", "Save", success ? 1 : 0);
 		} else {
 			GSingletonMono<GVBNotificationManager>.Inst.RemoveAll();
+			ShowPush();
 			OnPushToggle();
 			GSingletonMono<GGoogleAnalyticsManager>.Inst.Log("Contents", "CloudService", "Load", success ? 1 : 0);
 		}

@@ -57,10 +57,10 @@ public class PUIPopupDailyGift : PUIBase {
 			return;
 		}
 		
-		// The counter is incremented first; when it exceeds 7 the cycle restarts at 0 with an
-		// empty status list.
+		// The counter is incremented first; when it exceeds 7 the cycle restarts at 1 with an
+		// empty status list, today's gift being the first of the new cycle.
 		if (7 < (++GSingletonMono<PUserManager>.Inst.DailyGiftCnt)) {
-			GSingletonMono<PUserManager>.Inst.DailyGiftCnt = 0;
+			GSingletonMono<PUserManager>.Inst.DailyGiftCnt = 1;
 			GSingletonMono<PUserManager>.Inst.listDailyGiftStatus.Clear();
 		}
 
@@ -80,9 +80,10 @@ public class PUIPopupDailyGift : PUIBase {
 	        System.TimeSpan tm2 = System.DateTime.Now.Subtract(dt);
 	        // Counts down the rest of the 24 hours since the stamp; e.g. 2h 10m 15s elapsed shows
 	        // 21:49:45. Fields are not zero-padded.
-	        int dHou = 23 - tm2.Hours;
-	        int dTim = 59 - tm2.Minutes;
-	        int dSec = 60 - tm2.Seconds;
+	        int nLeft = 86400 - ((tm2.Hours * 60 + tm2.Minutes) * 60 + tm2.Seconds);
+	        int dHou = nLeft / 3600;
+	        int dTim = nLeft / 60 % 60;
+	        int dSec = nLeft % 60;
 	        nextRewardCounting.text = Localization.Get("DG_remaintime") + dHou + ":" + dTim + ":" + dSec;
 	    }
 	}

@@ -98,6 +98,7 @@ public class PUIPopupDailyGiftNode : PUIBase
     public void Init(int pos)
     {
         this.pos = pos;
+        timeout = false;
 
         //일단 다 꺼둔다
         tmLock.SetActive(false);

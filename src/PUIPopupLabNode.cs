@@ -22,6 +22,8 @@ public class PUIPopupLabNode : PUIBase
     int seq;
     PLab csv;
 
+    public bool debug = false;
+
 
     public override void Awake()
     {
@@ -149,10 +151,13 @@ public class PUIPopupLabNode : PUIBase
     }
 
     /// <summary>
-    /// These test keys run with no debug flag checked.
+    /// Test keys only work while debug is set.
     /// </summary>
     void Update()
     {
+        if (false == debug)
+            return;
+
         #region debug
         if(Input.GetKeyDown(KeyCode.Alpha1))
         {

@@ -42,8 +42,8 @@ public class PUIPopupLevelClear : PUIBase {
     
     ShowGrade(grade);
 
-    // Read before this clear is counted, so a count of 0 or 1 means no earlier clear.
-    bool firstClear = 1 >= PWorldMapManager.Inst.GetStageClearCount(level);
+    // Read before this clear is counted, so a count of 0 means no earlier clear.
+    bool firstClear = 0 == PWorldMapManager.Inst.GetStageClearCount(level);
     if (firstClear)
     {
       GSingletonMono<PGameEventManager>.Inst.LevelClear++;

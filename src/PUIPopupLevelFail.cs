@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PUIPopupLevelFail : PUIBase {
   public UILabel uiLabelScore;
+  private bool m_IsAdsRetry;
 
   public override void OnEnable() {
     base.OnEnable();
@@ -28,6 +29,7 @@ public class PUIPopupLevelFail : PUIBase {
       return;
     }
 
+    m_IsAdsRetry = false;
     RequestAdcolonyAds();
   }
 
@@ -39,12 +41,14 @@ public class PUIPopupLevelFail : PUIBase {
   }
 
   private void OnAdsCompleteCB(bool error, int nRewardQty) {
-    // A failed first ad falls back to a Unity Ads rewarded ad, and that result also returns here.
+    // A failed first ad falls back once to a Unity Ads rewarded ad, whose result also returns here;
+    // when that fails too, nothing more is requested.
     if (false == error) {
       GSingletonMono<GGoogleAnalyticsManager>.Inst.Log("Level", "RestartFree", "Restart after Ads", PWorldMapManager.Inst.GetStageID(PWorldMapManager.Inst.playStageIndex));
       PPlayManager.Inst.Reset();
       gameObject.SetActive(false);
-    } else {
+    } else if (false == m_IsAdsRetry) {
+      m_IsAdsRetry = true;
       RequestUnityAds();
     }
   } 

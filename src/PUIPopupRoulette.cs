@@ -32,6 +32,7 @@ public class PUIPopupRoulette : PUIBase
 	public UILabel spinClover;
 	private PRoulette	picked;
 	private bool		isPlayAnimation;
+	private bool		m_IsAdsRetry;
 	
 	public override void Awake()
 	{
@@ -77,6 +78,7 @@ public class PUIPopupRoulette : PUIBase
 		}
 
 		// 광고
+		m_IsAdsRetry = false;
 		RequestUnityAds();
 	}
 
@@ -98,9 +100,10 @@ public class PUIPopupRoulette : PUIBase
 
 			GSingletonMono<GGoogleAnalyticsManager>.Inst.Log("Contents", "Roulette", "Spin Free", 1);
 		}
-		else
+		else if (false == m_IsAdsRetry)
 		{
-			// 광고시작 에러 재시도
+			// 광고시작 에러 재시도 (한 번만)
+			m_IsAdsRetry = true;
 			RequestAdcolonyAds();
 		}
 	}

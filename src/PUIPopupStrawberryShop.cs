@@ -25,6 +25,7 @@ public class PUIPopupStrawberryShop : PUIBase
 		}
 	}
 	private bool m_IsTapjoyAd;
+	private bool m_IsAdsRetry;
 
 	public override void Awake()
 	{
@@ -86,6 +87,7 @@ public class PUIPopupStrawberryShop : PUIBase
 			return;
 		}
 		
+		m_IsAdsRetry = false;
 		RequestUnityAds();
 	}
 
@@ -108,8 +110,10 @@ public class PUIPopupStrawberryShop : PUIBase
 
 			GSingletonMono<GGoogleAnalyticsManager>.Inst.Log("Contents", "BerryShop", "Get FreeBerry", 1);
 		}
-		else
+		else if (false == m_IsAdsRetry)
 		{
+			// The AdColony fallback is tried once.
+			m_IsAdsRetry = true;
 			RequestAdcolonyAds();
 		}
 	}
