@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -67,6 +68,20 @@ public class EventTests
             GameObject.Find("Stage-1").SendMessage("OnClick");
             UI.uiPopupLevel.OnPlay();   // the heart is spent (or not) before scene Level loads
             Assert.Equal(PConfig.INIT_HEART, PUserManager.Inst.Heart);
+
+            // Month-first dates read the same on a device whose date format puts the day first.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo dayFirst = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dayFirst.DateTimeFormat.ShortDatePattern = "dd-MM-yyyy";
+            try
+            {
+                CultureInfo.CurrentCulture = dayFirst;
+                Events.HeratEvent = new InfinityHeart { StartDate = DateTime.Today.AddDays(-1).ToString("MM-dd-yyyy", CultureInfo.InvariantCulture), EndDate = DateTime.Today.AddDays(1).ToString("MM-dd-yyyy", CultureInfo.InvariantCulture), TargetDays = new List<int> { today, today, today } };
+                Events.SendMessage("Start");
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(DateTime.Today.AddDays(-1), Events.HeratEvent.StartTime);
+            Assert.Equal(DateTime.Today.AddDays(1), Events.HeratEvent.EndTime);
         }
         finally { Events.HeratEvent = settings; }
     }

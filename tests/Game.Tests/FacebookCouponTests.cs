@@ -56,6 +56,24 @@ public class FacebookCouponTests
         Assert.Equal("Could not connect to Facebook.", check.uiLabelMsg.text);
         Assert.False(GFaceBookManager.Inst.connected);
         check.OnClickClose();
+
+        // An app request after that failed publish login reports its own success.
+        string requestError = "no answer";
+        GFaceBookManager.Inst.Request((error, cancelled) => requestError = error, "Play with me", "1001", null, null, "Invite");
+        Assert.Null(requestError);
+    }
+
+    [Fact]
+    public void TheGameIsPausedOnlyWhileTheFacebookOverlayHidesIt()
+    {
+        try
+        {
+            GFaceBookManager.Inst.SendMessage("OnHideUnity", false);   // the SDK's overlay covers the game
+            Assert.Equal(0f, Time.timeScale);
+            GFaceBookManager.Inst.SendMessage("OnHideUnity", true);
+            Assert.Equal(1f, Time.timeScale);
+        }
+        finally { Time.timeScale = 1f; }
     }
 
     [Fact]

@@ -40,6 +40,8 @@ public class LabBattleZoneTests
 
         LabNode(5).Find("Lock").GetComponent<PUILabLock>().OnUnlock();
         PWorldMapUIManager.Inst.uiPopupLabUnlockConfirm.OnYes();
+        Engine.PressKey(KeyCode.Alpha1);   // the nodes' test keys are off
+        Engine.Step();
         Assert.Equal(PConfig.INIT_BERRY - PConfig.LAB_UNLOCK_BERRY, PUserManager.Inst.Berry);
         Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(5).type);
         Assert.Equal(reminders + 1, NPBinding.NotificationService.ScheduledNotifications.Count);
@@ -72,6 +74,13 @@ public class LabBattleZoneTests
         PLabManager lab = PLabManager.Inst;
         lab.SetStatus(8, PLabStatus.E_TYPE.FINISH);
         lab.SetStatus(7, PLabStatus.E_TYPE.FAIL);
+
+        // The finish reported the lab achievement; a load's callback already finds the loaded one.
+        GVBGameServicesManager services = GVBGameServicesManager.Inst;
+        Achievement found = null;
+        services.LoadAchievements(error => found = services.FindAchievement("LabComplete"));
+        Assert.NotNull(found);
+        Assert.Same(services.FindAchievement("LabComplete"), found);
 
         LabNode(8).Find("Release/Laboratory (Finish)").GetComponent<PUILabFinish>().OnReceive();
         Assert.Equal(PLabStatus.E_TYPE.PENDING, lab.Get(8).type);

@@ -21,7 +21,7 @@ public class LevelEndTests
     {
         Begin(1);
         PUIPopupLevelClear clear = PUIManager.Inst.uiPopupLevelClear;
-        int heart = User.Heart, clover = User.Clover, flower = PGameEventManager.Inst.GetFlower;
+        int heart = User.Heart, clover = User.Clover, flower = PGameEventManager.Inst.GetFlower, levelClear = PGameEventManager.Inst.LevelClear;
 
         clear.Init(1, 2000, 3);
         Engine.Run(1f);
@@ -44,6 +44,7 @@ public class LevelEndTests
         Assert.Equal(4, Map.GetStageClearCount(1));
         Assert.Equal(1, Map.nowStageIndex);
         Assert.Equal(flower + 1, PGameEventManager.Inst.GetFlower);
+        Assert.Equal(levelClear + 1, PGameEventManager.Inst.LevelClear);   // the event counts a level's first clear only
     }
 
     [Fact]

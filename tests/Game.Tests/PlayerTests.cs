@@ -20,6 +20,7 @@ public class PlayerTests
         Assert.Contains("scene Map", map);
         Assert.Contains("SceneWorldMap", map);
         Assert.Contains("UI Root (2D)/Map-1(Clone)", map);
+        Assert.Single(output.Split('\n'), line => line.Trim() == "GoogleAnalytics screen Worldmap");
         Assert.DoesNotContain("Exception:", output);
         Assert.DoesNotContain("Error:", output);
     }

@@ -129,6 +129,20 @@ public class WorldMapTests
     }
 
     [Fact]
+    public void ADailyGiftADayFillsAWeekOfSevenAndTheNextDayStartsANewWeek()
+    {
+        StartMap(m => { });
+        PUserManager user = PUserManager.Inst;
+        for (int day = 1; day <= 15; ++day)
+        {
+            PWorldMapUIManager.Inst.uiPopupDailyGift.gameObject.SetActive(true);   // one gift for the day
+            Assert.Equal((day - 1) % 7 + 1, user.listDailyGiftStatus.Count);
+            PWorldMapUIManager.Inst.uiPopupDailyGift.OnClose();
+            user.StrDailyGift = DateTime.Now.AddDays(-1).AddMinutes(-1).ToString();   // a day later
+        }
+    }
+
+    [Fact]
     public void AFirstClearOffersTheRewardAndTheNextWorldAndAtTheEndTheMaxClear()
     {
         // Stage 5 ends world 1 and is a reward stage: three clovers in the RewardLevel table.
