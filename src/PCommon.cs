@@ -76,22 +76,22 @@ public class PCommon
             if (0 < i) {
                 result += "@";
             }
-            result += listSrc[i].value.ToString();;
+            result += listSrc[i].value.ToString();
         }
         return (result);
     }
 
     // : [Utility] 리스트 변환
-    public static void String2List(List<GCryptValue<int>> listSrc, string data)
+    public static void String2List(List<GCryptValue<int>> listDest, string data)
     {
         // Cleared first so an empty or null string leaves the list empty rather than stale.
-        listSrc.Clear();
+        listDest.Clear();
         if (string.IsNullOrEmpty(data)) {
             return;
         }
-        string[] array = data.Split('@');
-        for (int i=0; i<array.Length; ++i) {
-            listSrc.Add(new GCryptValue<int>(GValueParse.IntParse(array[i])));
+        string[] values = data.Split('@');
+        for (int i=0; i<values.Length; ++i) {
+            listDest.Add(new GCryptValue<int>(GValueParse.IntParse(values[i])));
         }
     }
 
@@ -114,48 +114,48 @@ public class PCommon
     }
 
     // : [Utility] 딕셔너리 변환
-    public static void String2Dic(Dictionary<int,GCryptValue<int>> listSrc, string data)
+    public static void String2Dic(Dictionary<int,GCryptValue<int>> listDest, string data)
     {
         // Reverses Dic2String; a repeated key makes Dictionary.Add throw, and an entry without '@'
-        // fails on array[1].
-        listSrc.Clear();
+        // fails on pair[1].
+        listDest.Clear();
         if (string.IsNullOrEmpty(data)) {
             return;
         }
-        string[] arrayData = data.Split(' ');
-        for (int j=0; j<arrayData.Length; ++j) {        
-            string[] array = arrayData[j].Split('@');
-            listSrc.Add(GValueParse.IntParse(array[0]), new GCryptValue<int>(GValueParse.IntParse(array[1])));
+        string[] pairs = data.Split(' ');
+        for (int j=0; j<pairs.Length; ++j) {        
+            string[] pair = pairs[j].Split('@');
+            listDest.Add(GValueParse.IntParse(pair[0]), new GCryptValue<int>(GValueParse.IntParse(pair[1])));
         }   
     }
 
     // : [Utility] 딕셔너리 변환
-    public static void String2Dic(Dictionary<int,GCryptValue<bool>> listSrc, string data)
+    public static void String2Dic(Dictionary<int,GCryptValue<bool>> listDest, string data)
     {
         // Same format as the int overload, with the value read as a bool.
-        listSrc.Clear();
+        listDest.Clear();
         if (string.IsNullOrEmpty(data)) {
             return;
         }
-        string[] arrayData = data.Split(' ');
-        for (int j=0; j<arrayData.Length; ++j) {        
-            string[] array = arrayData[j].Split('@');
-            listSrc.Add(GValueParse.IntParse(array[0]), new GCryptValue<bool>(GValueParse.BoolParse(array[1])));
+        string[] pairs = data.Split(' ');
+        for (int j=0; j<pairs.Length; ++j) {        
+            string[] pair = pairs[j].Split('@');
+            listDest.Add(GValueParse.IntParse(pair[0]), new GCryptValue<bool>(GValueParse.BoolParse(pair[1])));
         }   
     }
 
     // : [Utility] 딕셔너리 변환
-    public static void String2Dic(Dictionary<string,GCryptValue<bool>> listSrc, string data)
+    public static void String2Dic(Dictionary<string,GCryptValue<bool>> listDest, string data)
     {
         // String keys are taken as written, so they must not contain a space or '@'.
-        listSrc.Clear();
+        listDest.Clear();
         if (string.IsNullOrEmpty(data)) {
             return;
         }
-        string[] arrayData = data.Split(' ');
-        for (int j=0; j<arrayData.Length; ++j) {        
-            string[] array = arrayData[j].Split('@');
-            listSrc.Add(array[0], new GCryptValue<bool>(GValueParse.BoolParse(array[1])));
+        string[] pairs = data.Split(' ');
+        for (int j=0; j<pairs.Length; ++j) {        
+            string[] pair = pairs[j].Split('@');
+            listDest.Add(pair[0], new GCryptValue<bool>(GValueParse.BoolParse(pair[1])));
         }   
     }
 
