@@ -44,12 +44,12 @@ public class PBattleZoneStatus
     private static PBattleZoneStatus _String2Value(string str)
     {
         PBattleZoneStatus data = new PBattleZoneStatus();
-        string[] array = str.Split('&');
-        data.isNew     = GValueParse.BoolParse(array[0]);
-        data.isWin     = GValueParse.BoolParse(array[1]);
-        data.csvMsgSeq = GValueParse.IntParse(array[2]);
-        data.type      = (PItemManager.E_TYPE)GValueParse.IntParse(array[3]);
-        data.count     = GValueParse.IntParse(array[4]);
+        string[] fields = str.Split('&');
+        data.isNew     = GValueParse.BoolParse(fields[0]);
+        data.isWin     = GValueParse.BoolParse(fields[1]);
+        data.csvMsgSeq = GValueParse.IntParse(fields[2]);
+        data.type      = (PItemManager.E_TYPE)GValueParse.IntParse(fields[3]);
+        data.count     = GValueParse.IntParse(fields[4]);
         return (data);
     }
 

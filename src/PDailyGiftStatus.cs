@@ -43,10 +43,10 @@ public class PDailyGiftStatus
     {
         PDailyGiftStatus data = new PDailyGiftStatus();
         // Needs at least three '&'-separated parts; a shorter string throws at the array index.
-        string[] array = str.Split('&');
-        data.rewarded    = GValueParse.BoolParse(array[0]);
-        data.expireTime  = array[1];
-        data.csvSeq      = GValueParse.IntParse(array[2]);
+        string[] fields = str.Split('&');
+        data.rewarded    = GValueParse.BoolParse(fields[0]);
+        data.expireTime  = fields[1];
+        data.csvSeq      = GValueParse.IntParse(fields[2]);
         return (data);
     }
 

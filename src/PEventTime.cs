@@ -39,11 +39,11 @@ public class PEventTime
     private static PEventTime _String2Value(string str)
     {
         PEventTime data = new PEventTime();
-        string[] array = str.Split('&');
-        if (GValueParse.BoolParse(array[1]))
-            data.SetActivity(GValueParse.IntParse(array[0]));
+        string[] fields = str.Split('&');
+        if (GValueParse.BoolParse(fields[1]))
+            data.SetActivity(GValueParse.IntParse(fields[0]));
         else
-            data.SetResult(GValueParse.IntParse(array[0]));
+            data.SetResult(GValueParse.IntParse(fields[0]));
         return (data);
     }
 

@@ -56,10 +56,10 @@ public class PLabStatus
     private static PLabStatus _String2Value(string str)
     {
         PLabStatus data = new PLabStatus();
-        string[] array = str.Split('&');
-        data.type = (E_TYPE)GValueParse.IntParse(array[0]);
-        data.expireTime = 1 < array.Length ? array[1] : string.Empty;
-        data.isNew = 2 < array.Length && GValueParse.BoolParse(array[2]);
+        string[] fields = str.Split('&');
+        data.type = (E_TYPE)GValueParse.IntParse(fields[0]);
+        data.expireTime = 1 < fields.Length ? fields[1] : string.Empty;
+        data.isNew = 2 < fields.Length && GValueParse.BoolParse(fields[2]);
         return (data);
     }
 

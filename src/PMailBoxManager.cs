@@ -130,8 +130,8 @@ public class PMailBoxManager : GSingletonMono<PMailBoxManager>
         m_listMail.Clear();
         for (int i = 0; i < listSrc.Count; ++i)
         {
-            string[] array = listSrc[i].Split('&');
-            Add((E_TYPE)GValueParse.IntParse(array[0]), (PItemManager.E_TYPE)GValueParse.IntParse(array[1]), GValueParse.IntParse(array[2]));
+            string[] fields = listSrc[i].Split('&');
+            Add((E_TYPE)GValueParse.IntParse(fields[0]), (PItemManager.E_TYPE)GValueParse.IntParse(fields[1]), GValueParse.IntParse(fields[2]));
         }
     }
 }

@@ -42,11 +42,11 @@ public class PRemainTime
         if (string.IsNullOrEmpty(str))
             return false;
 
-        string[] array = str.Split('|');
+        string[] fields = str.Split('|');
         long start, end;
-        if (2 != array.Length
-            || false == long.TryParse(array[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out start)
-            || false == long.TryParse(array[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out end))
+        if (2 != fields.Length
+            || false == long.TryParse(fields[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out start)
+            || false == long.TryParse(fields[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out end))
             return false;
 
         startTicks = start;
