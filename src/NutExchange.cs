@@ -93,11 +93,11 @@ public class NutExchange : PUIBase
 		}
 		else // not enough nut
 		{
-			myNutQty(GSingletonMono<PUserManager>.Inst.Chestnut);		
+			showNotEnoughNut(GSingletonMono<PUserManager>.Inst.Chestnut);		
 		}
 	}
 
-	void myNutQty(int myNut)
+	void showNotEnoughNut(int myNut)
 	{
 		GSingletonMono<PWorldMapUIManager>.Inst.uiPopupNotenoughNut.gameObject.SetActive(true);
 		GSingletonMono<PWorldMapUIManager>.Inst.uiPopupNotenoughNut.Init(myNut);				

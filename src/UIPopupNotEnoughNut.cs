@@ -22,11 +22,10 @@ public class UIPopupNotEnoughNut : PUIBase
 	}
 
 	/// <summary>
-	/// Despite the parameter name, the caller passes the player's current nut count, and the text
-	/// shows that count.
+	/// The text shows the player's current nut count.
 	/// </summary>
-	public void Init(int lackOfNut)
+	public void Init(int currentNut)
 	{
-		currentNutQty.text = string.Format(Localization.Get("Exchange_Desc_CurrentQty"), lackOfNut);
+		currentNutQty.text = string.Format(Localization.Get("Exchange_Desc_CurrentQty"), currentNut);
 	}
 }
