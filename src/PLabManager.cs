@@ -135,7 +135,7 @@ public class PLabManager : GSingletonMono<PLabManager>
     }
 
     // 새로 해금된 실험실 노드들은 새로 등록되었으니 즉시 시작.
-    public int IsNewNode()
+    public int StartNewNodes()
     {
         int count = 0;
         for (int i = 0; i < listStatus.Count; ++i)
@@ -149,7 +149,7 @@ public class PLabManager : GSingletonMono<PLabManager>
             if (!status.isLock()) continue;
             if (status.isNew) continue;                     //! 이미 시작됨.
 
-            Debug.Log(string.Format("PLabManager:IsNewNode() n={0} type={1} new={2}", i, status.type, status.isNew));
+            Debug.Log(string.Format("PLabManager:StartNewNodes() n={0} type={1} new={2}", i, status.type, status.isNew));
             status.type = PLabStatus.E_TYPE.PENDING;
             status.isNew = true;
             ResetTime(i);
@@ -178,7 +178,7 @@ public class PLabManager : GSingletonMono<PLabManager>
         // The nodes announced on the last visit are no longer new; nodes opened since are started,
         // announced and kept new until the next visit.
         ClearNewNode();
-        if (0 < IsNewNode())
+        if (0 < StartNewNodes())
         {
             changed = true;
             GSingletonMono<PWorldMapUIManager>.Inst.uiPopupNotification.gameObject.SetActive(true);

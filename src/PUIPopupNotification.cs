@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The map's notice that new lab nodes have opened (PLabManager shows it on entering the map when
-/// IsNewNode finds any); it closes like the other notices.
+/// StartNewNodes starts any); it closes like the other notices.
 /// </summary>
 public class PUIPopupNotification : PUIBase
 {
