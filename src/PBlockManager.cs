@@ -23,9 +23,8 @@ public class PBlockManager : GSingletonMono<PBlockManager> {
 	public void Init(int stageID) {
 		Init(stageID.ToString());
 	}
-	public void Init(string eventLevel) {
-		TextAsset text = Resources.Load<TextAsset>(PATH_LEVEL + eventLevel);
-		map = PMapData.Load(text.text);
+	public void Init(string levelName) {
+		map = PMapData.Load(Resources.Load<TextAsset>(PATH_LEVEL + levelName).text);
 		Reset();
 	}
 

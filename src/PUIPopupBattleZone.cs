@@ -103,10 +103,10 @@ public class PUIPopupBattleZone : PUIBase {
 			Debug.LogError("PUIPopupBattleZone:CreateNode name=" + prefabName);
 			return null;
 		}
-		Transform transform = go.transform;
-		transform.parent = grid.transform;
-		transform.localPosition = Vector3.zero;
-		transform.localScale = Vector3.one;
+		Transform tr = go.transform;
+		tr.parent = grid.transform;
+		tr.localPosition = Vector3.zero;
+		tr.localScale = Vector3.one;
 		go.SetActive(true);
 		return go;
 	}
@@ -192,10 +192,10 @@ public class PUIPopupBattleZone : PUIBase {
 			Debug.LogError(string.Format("PUIPopupBattleZone:MakeChar {0} not found prefab", prefabName));
 			return null;
 		}
-		Transform transform = go.transform;
-		transform.parent = holder;
-		transform.localPosition = Vector3.zero;
-		transform.localScale = Vector3.one;
+		Transform tr = go.transform;
+		tr.parent = holder;
+		tr.localPosition = Vector3.zero;
+		tr.localScale = Vector3.one;
 		go.SetActive(true);
 		return go;
 	}
