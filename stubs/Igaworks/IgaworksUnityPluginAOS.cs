@@ -15,13 +15,13 @@ namespace IgaworksUnityAOS
 {
     public static class IgaworksUnityPluginAOS
     {
-        public delegate void SendCouponSucceedHandler(string msg, int itemKey, string itemName, long quantity);
-        public delegate void SendCouponFailedHandler(string msg);
+        public delegate void onSendCouponSucceed(string msg, int itemKey, string itemName, long quantity);
+        public delegate void onSendCouponFailed(string msg);
 
         public enum CohortVariable { COHORT_1, COHORT_2, COHORT_3 }
 
-        public static SendCouponSucceedHandler OnSendCouponSucceed;
-        public static SendCouponFailedHandler OnSendCouponFailed;
+        public static onSendCouponSucceed OnSendCouponSucceed;
+        public static onSendCouponFailed OnSendCouponFailed;
 
         /// <summary>The coupon file checkCoupon reads (set by the host or a test).</summary>
         public static string CouponFile;
@@ -76,12 +76,12 @@ namespace IgaworksUnityAOS
                 Debug.Log("IGAWorks.Coupon.checkCoupon " + code);
                 if (Find(code, out int itemKey, out string itemName, out long quantity))
                 {
-                    SendCouponSucceedHandler succeed = OnSendCouponSucceed;
+                    onSendCouponSucceed succeed = OnSendCouponSucceed;
                     if (succeed != null) succeed("Coupon accepted", itemKey, itemName, quantity);
                 }
                 else
                 {
-                    SendCouponFailedHandler failed = OnSendCouponFailed;
+                    onSendCouponFailed failed = OnSendCouponFailed;
                     if (failed != null) failed("Invalid coupon number");
                 }
             }
