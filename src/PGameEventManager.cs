@@ -67,10 +67,10 @@ public class StraweberryClear
                 isClear = new GCryptValue<int>();
             }
             // Negative values clamp to 0, and changed is set only on a real change.
-            var value2 = Mathf.Max(0, value);
-            if (isClear.value != value2)
+            var clamped = Mathf.Max(0, value);
+            if (isClear.value != clamped)
             {
-                isClear.value = value2;
+                isClear.value = clamped;
                 changed = true;
             }
         }
@@ -117,39 +117,39 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
         // and 2 before sorting, so the original seeds stay in place while these loops run.
         for (int i = 1; i <= HeratEvent.EndTime.Day; i++)
         {
-            int CalC = HeratEvent.TargetDays[0] + 7 * i;
-            if (CalC > HeratEvent.EndTime.Day)
+            int day = HeratEvent.TargetDays[0] + 7 * i;
+            if (day > HeratEvent.EndTime.Day)
             {
                 break;
             }
             else
             {
-                HeratEvent.TargetDays.Add(CalC);
+                HeratEvent.TargetDays.Add(day);
             }
         }
 
         for (int i = 1; i <= HeratEvent.EndTime.Day; i++)
         {
-            int CalC = HeratEvent.TargetDays[1] + 7 * i;
-            if (CalC > HeratEvent.EndTime.Day)
+            int day = HeratEvent.TargetDays[1] + 7 * i;
+            if (day > HeratEvent.EndTime.Day)
             {
                 break;
             }
             else
             {
-                HeratEvent.TargetDays.Add(CalC);
+                HeratEvent.TargetDays.Add(day);
             }
         }
         for (int i = 1; i <= HeratEvent.EndTime.Day; i++)
         {
-            int CalC = HeratEvent.TargetDays[2] + 7 * i;
-            if (CalC > HeratEvent.EndTime.Day)
+            int day = HeratEvent.TargetDays[2] + 7 * i;
+            if (day > HeratEvent.EndTime.Day)
             {
                 break;
             }
             else
             {
-                HeratEvent.TargetDays.Add(CalC);
+                HeratEvent.TargetDays.Add(day);
             }
         }
         // Sorting happens only after all three seeds have been expanded; sorting earlier would
@@ -224,10 +224,10 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
                 m_LevelClearCount = new GCryptValue<int>();
             }
 
-            var value2 = Mathf.Max(0, value);
-            if (m_LevelClearCount.value != value2)
+            var clamped = Mathf.Max(0, value);
+            if (m_LevelClearCount.value != clamped)
             {
-                m_LevelClearCount.value = value2;
+                m_LevelClearCount.value = clamped;
                 changed = true;
             }
         }
@@ -249,10 +249,10 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
                 m_GetFlowerCount = new GCryptValue<int>();
             }
 
-            var value2 = Mathf.Max(0, value);
-            if (m_GetFlowerCount.value != value2)
+            var clamped = Mathf.Max(0, value);
+            if (m_GetFlowerCount.value != clamped)
             {
-                m_GetFlowerCount.value = value2;
+                m_GetFlowerCount.value = clamped;
                 changed = true;
             }
         }
@@ -314,10 +314,10 @@ public class PGameEventManager : GSingletonMono<PGameEventManager>
                 m_IsClearStrawberry = new GCryptValue<int>();
             }
 
-            var value2 = Mathf.Max(0, value);
-            if (m_IsClearStrawberry.value != value2)
+            var clamped = Mathf.Max(0, value);
+            if (m_IsClearStrawberry.value != clamped)
             {
-                m_IsClearStrawberry.value = value2;
+                m_IsClearStrawberry.value = clamped;
                 changed = true;
             }
         }
