@@ -37,15 +37,14 @@ public class PUIPopupDailyGift : PUIBase {
         {
             // Parsed with the current culture, the same one ToString uses when stamping.
             var dt = System.DateTime.Parse(GSingletonMono<PUserManager>.Inst.StrDailyGift);
-            var tm = System.DateTime.Now - dt;
-            if (0 >= tm.Days)
+            var elapsed = System.DateTime.Now - dt;
+            if (0 >= elapsed.Days)
             {
                 return false;
             }
         }
 
-        var currDateTime = System.DateTime.Now;
-        GSingletonMono<PUserManager>.Inst.StrDailyGift = currDateTime.ToString();
+        GSingletonMono<PUserManager>.Inst.StrDailyGift = System.DateTime.Now.ToString();
         GSingletonMono<PUserManager>.Inst.changed = true;
 		return true;
 	}
@@ -77,14 +76,14 @@ public class PUIPopupDailyGift : PUIBase {
 	    if (false == string.IsNullOrEmpty(GSingletonMono<PUserManager>.Inst.StrDailyGift))
 	    {
 	        System.DateTime dt = System.DateTime.Parse(GSingletonMono<PUserManager>.Inst.StrDailyGift);
-	        System.TimeSpan tm2 = System.DateTime.Now.Subtract(dt);
+	        System.TimeSpan elapsed = System.DateTime.Now.Subtract(dt);
 	        // Counts down the rest of the 24 hours since the stamp; e.g. 2h 10m 15s elapsed shows
 	        // 21:49:45. Fields are not zero-padded.
-	        int nLeft = 86400 - ((tm2.Hours * 60 + tm2.Minutes) * 60 + tm2.Seconds);
-	        int dHou = nLeft / 3600;
-	        int dTim = nLeft / 60 % 60;
-	        int dSec = nLeft % 60;
-	        nextRewardCounting.text = Localization.Get("DG_remaintime") + dHou + ":" + dTim + ":" + dSec;
+	        int nLeft = 86400 - ((elapsed.Hours * 60 + elapsed.Minutes) * 60 + elapsed.Seconds);
+	        int nHour = nLeft / 3600;
+	        int nMin = nLeft / 60 % 60;
+	        int nSec = nLeft % 60;
+	        nextRewardCounting.text = Localization.Get("DG_remaintime") + nHour + ":" + nMin + ":" + nSec;
 	    }
 	}
 
