@@ -10,11 +10,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
-        internal static void Advance(float frame)
+        internal static void Advance(float frameTime)
         {
             ++frameCount;
-            unscaledDeltaTime = frame;
-            deltaTime = frame * timeScale;
+            unscaledDeltaTime = frameTime;
+            deltaTime = frameTime * timeScale;
             time += deltaTime;
         }
     }
