@@ -375,15 +375,15 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		// Score is 100 per slot newly added to m_listCheck, plus ceil(that × combo × 0.1). For
 		// example, 7 slots at combo 3 gives 700 + ceil(210) = 910.
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		// UPDATE.
 		for(int i = nBegin; i < nEnd && i < m_listCheck.Count; i++) {
 			if(m_listCheck[i].DeleteItem(nValue)) { listAniItem.Add(m_listCheck[i].item); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY);
 		}
 
 		while(0 < listAniItem.Count) {
@@ -422,8 +422,8 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -468,15 +468,15 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		// UPDATE.
 		for(int i = nBegin; i < nEnd && i < m_listCheck.Count; i++) {
 			if(m_listCheck[i].DeleteItem(nValue)) { listAniItem.Add(m_listCheck[i].item); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.ROCKET_DELETE_DELAY);
 		}
 		while(0 < listAniItem.Count) {
 			if(false == listAniItem[0].aniMatch) { listAniItem.RemoveAt(0); continue; }
@@ -515,8 +515,8 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -551,8 +551,8 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -596,15 +596,15 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
 		// UPDATE.
 		for(int i = nBegin; i < nEnd; i++) {
 			if(m_listCheck[i].DeleteItem(nValue)) { listAniItem.Add(m_listCheck[i].item); }
-			if(nSelDelay == i) { yield return new WaitForSeconds(0.1f); }
+			if(nSelDelay == i) { yield return new WaitForSeconds(PConfig.BOMB_BOMB_DELAY); }
 		}
 
 		while(0 < listAniItem.Count) {
@@ -633,8 +633,8 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -647,7 +647,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 			} else {
 				PFXBullet.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-1", slotSrc.tmCache, m_listCheck[i]);
 			}
-			yield return new WaitForSeconds(0.02f);
+			yield return new WaitForSeconds(PConfig.UNICORN_DELETE_ALL_DELAY);
 		}
 
 
@@ -674,8 +674,8 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		yield return null;
 
-		int nScore = (nEnd - nBegin) * 100;
-		nScore += Mathf.CeilToInt(nScore * (combo * 0.1f));
+		int nScore = (nEnd - nBegin) * PConfig.SCORE_BLOCK_NORMAL;
+		nScore += Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 		score += nScore;
 		PFXScore.Create(slotSrc.tmCache, nScore);
 
@@ -687,7 +687,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 			} else {
 				PFXBullet.Create("Prefabs/Fx/Block/Unicorn/Fx-Unicorn-1", slotSrc.tmCache, m_listCheck[i]);
 			}
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.UNICORN_DELETE_BLOCK_DELAY);
 		}
 
 		while(GSingletonMono<PBlockManager>.Inst.IsSlotWait()) { yield return null; }
@@ -706,7 +706,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 			if(0 == i) { PFXAnimation.Create("Prefabs/Fx/Block/Unicorn_Bomb_Rocket/Fx-Unicorn_Bomb_Rocket-0", slotSrc.tmCache, listSameNormalItem[i], (int)eMapType); }
 			else { PFXBullet.Create("Prefabs/Fx/Block/Unicorn_Bomb_Rocket/Fx-Unicorn_Bomb_Rocket-1", slotSrc.tmCache, listSameNormalItem[i], (int)eMapType); }
 			if(false == m_listMatch.Contains(listSameNormalItem[i])) { m_listMatch.Add(listSameNormalItem[i]); }
-			yield return new WaitForSeconds(0.05f);
+			yield return new WaitForSeconds(PConfig.UNICORN_CHANGE_BLOCK_DELAY);
 		}
 
 		while(GSingletonMono<PBlockManager>.Inst.IsSlotWait()) { yield return null; }
@@ -761,9 +761,9 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 				m_eState = E_STATE.Failure;
 			} else {
 				GSingletonMono<PUIManager>.Inst.popupNoMoreMatch.SetActive(true);
-				yield return new WaitForSeconds(0.5f);
+				yield return new WaitForSeconds(PConfig.POPUP_NO_MORE_MATCH_RESET_DELAY);
 				GSingletonMono<PBlockManager>.Inst.ResetAllItem();
-				yield return new WaitForSeconds(1f);
+				yield return new WaitForSeconds(PConfig.POPUP_NO_MORE_MATCH_CLOSE_TIME);
 				GSingletonMono<PUIManager>.Inst.popupNoMoreMatch.SetActive(false);
 
 				IsReset = true;
@@ -860,7 +860,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 						slotSpecial.item.enableSpecialDelete = false;
 						m_listMatch.Add(slotSpecial);
 						yield return StartCoroutine(OnUnicornChangeBlock(slotSpecial, slotNormal.item.value, slotNormal.item.mapType));
-						m_fDeleteDelay = 0.1f;
+						m_fDeleteDelay = PConfig.DELETE_SPECIAL_BLOCK_DELAY;
 						m_slotSelect = null;
 						m_slotDrag = null;
 						IsCheck = false;
@@ -932,16 +932,16 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 					if(3 <= nMatchingCount) {
 						int nAddScore = 0;
 						switch(eSpecial) {
-						case PBlockItem.E_SPECIAL.Horz: nAddScore = 30; break;
-						case PBlockItem.E_SPECIAL.Vert: nAddScore = 30; break;
-						case PBlockItem.E_SPECIAL.Bomb: nAddScore = 50; break;
-						case PBlockItem.E_SPECIAL.Unicorn: nAddScore = 80; break;
+						case PBlockItem.E_SPECIAL.Horz: nAddScore = PConfig.SCORE_BLOCK_SPECIAL_ROCKET; break;
+						case PBlockItem.E_SPECIAL.Vert: nAddScore = PConfig.SCORE_BLOCK_SPECIAL_ROCKET; break;
+						case PBlockItem.E_SPECIAL.Bomb: nAddScore = PConfig.SCORE_BLOCK_SPECIAL_BOMB; break;
+						case PBlockItem.E_SPECIAL.Unicorn: nAddScore = PConfig.SCORE_BLOCK_SPECIAL_UNICORN; break;
 						}
 						// Base is 100 per matched block, plus the special bonus (30 rocket, 50
 						// bomb, 80 unicorn), plus ceil(base × combo × 0.1). For example, a 4-match
 						// making a rocket at combo 2 gives 400 + 30 + 80 = 510.
-						int nScore = nMatchingCount * 100;
-						nScore = nScore + nAddScore + Mathf.CeilToInt(nScore * (combo * 0.1f));
+						int nScore = nMatchingCount * PConfig.SCORE_BLOCK_NORMAL;
+						nScore = nScore + nAddScore + Mathf.CeilToInt(nScore * (combo * PConfig.SCORE_COMBO_RATE));
 						score += nScore;
 						// 이펙트 재생.
 						if(nMatchCount != m_listMatch.Count) {
@@ -998,7 +998,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 				}
 				// The delay is used only after a unicorn-change swap sets it. From the third slot
 				// on, it shrinks by 0.01 s per slot and stops being applied once it reaches zero.
-				if(0 < m_fDeleteDelay) { yield return new WaitForSeconds(m_fDeleteDelay); if(2f <= i) { m_fDeleteDelay -= 0.01f; } }
+				if(0 < m_fDeleteDelay) { yield return new WaitForSeconds(m_fDeleteDelay); if(PConfig.DELETE_BLOCK_DEC_DELAY_COUNT <= i) { m_fDeleteDelay -= PConfig.DELETE_BLOCK_DEC_DELAY; } }
 			}
 			m_listMatch.Clear();
 			m_slotSelect = null;
@@ -1160,7 +1160,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 			while(GSingletonMono<PUIManager>.Inst.uiPopupBonus.gameObject.activeSelf) { yield return null; }
 
 			List<PFXAnimation> listFx = new List<PFXAnimation>();
-			float fDelay = 0.6f;
+			float fDelay = PConfig.BONUS_CHANGE_INIT_DELAY;
 
 			for(int i = moveLimit; i > 0; i--)
             {
@@ -1168,12 +1168,12 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 				PBlockItem item = GSingletonMono<PBlockManager>.Inst.GetRandomItemNormal(true);
 				if(null == item) { break; }
-				listFx.Add(PFXAnimation.Create("Prefabs/Fx/Bonus/Fx BonusBlock Show", item.slot.tmCache, item.slot, Random.Range(71, 74)));
+				listFx.Add(PFXAnimation.Create("Prefabs/Fx/Bonus/Fx BonusBlock Show", item.slot.tmCache, item.slot, Random.Range((int)PMapData.E_TYPE.Special_Horz, (int)PMapData.E_TYPE.Special_Unicorn)));
 				m_listSuccess.Add(item.slot);
 				GSingletonMono<GSoundManager>.Inst.Add("Sounds/Pet (BonusBlock Show)");
 				moveLimit--;
-				fDelay -= 0.2f;
-				fDelay = Mathf.Max(fDelay, 0.1f);
+				fDelay -= PConfig.BONUS_CHANGE_DEC_DELAY;
+				fDelay = Mathf.Max(fDelay, PConfig.BONUS_CHANGE_MIN_DELAY);
 			}
 
 			while(0 < listFx.Count) {
@@ -1251,7 +1251,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		case PItemManager.E_TYPE.ChangePos: // 블록 위치 변경.
 			GSingletonMono<GSoundManager>.Inst.Add("Sounds/Booster-1 (Switch)");
-			yield return new WaitForSeconds(0.5f);
+			yield return new WaitForSeconds(PConfig.BOOSTER_CHANGE_FX_DELAY);
 
 			GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotSelect.fxWarp = false;
 			GSingletonMono<PUIManager>.Inst.uiPopupBoosterChoice.slotChange.fxWarp = false;
