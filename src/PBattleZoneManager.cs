@@ -124,7 +124,7 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
             isOpenPopup = GSingletonMono<GVBCloudServiceManager>.Inst.GetBool("pvz_btz_isOpenPopup", false);
             PEventTime.String2Value(m_listEvent, GSingletonMono<GVBCloudServiceManager>.Inst.GetList("pvz_btz_listEvent"));
             PBattleZoneStatus.String2Value(m_listStatus, GSingletonMono<GVBCloudServiceManager>.Inst.GetList("pvz_btz_list"));
-            activity = GSingletonMono<GVBCloudServiceManager>.Inst.GetInt("pvz_btz_activity", 5);
+            activity = GSingletonMono<GVBCloudServiceManager>.Inst.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
             IsPlay = GSingletonMono<GVBCloudServiceManager>.Inst.GetBool("pvz_btz_isPlay", false);
 
             string strStart = GSingletonMono<GVBCloudServiceManager>.Inst.GetString("pvz_btz_startTime", null);
@@ -141,7 +141,7 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
             isOpenPopup = GCryptPlayerPrefs.GetBool("pvz_btz_isOpenPopup", false);
             PEventTime.String2Value(m_listEvent, GCryptPlayerPrefs.GetList("pvz_btz_listEvent"));
             PBattleZoneStatus.String2Value(m_listStatus, GCryptPlayerPrefs.GetList("pvz_btz_list"));
-            activity = GCryptPlayerPrefs.GetInt("pvz_btz_activity", 5);
+            activity = GCryptPlayerPrefs.GetInt("pvz_btz_activity", PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
             IsPlay = GCryptPlayerPrefs.GetBool("pvz_btz_isPlay", false);
 
             string strStart = GCryptPlayerPrefs.GetString("pvz_btz_startTime", null);
@@ -198,10 +198,10 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
             
             
             m_listEvent.Clear();
-            activity = 5;
+            activity = PConfig.BATTLEZONE_ACTIVITY_DEFAULT;
 
             // 601초 + facebookCount*60
-            int endOfSecond = 601 + (facebookCount * 60);
+            int endOfSecond = PConfig.BATTLEZONE_TIME + (facebookCount * PConfig.BATTLEZONE_TIME_ADD_BY_INVITE);
 
             timer.Reset(0, 0, endOfSecond);
             // The start time is reset to now; all scheduled events are measured as seconds past
@@ -213,19 +213,19 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
             // so EndOfPlay can cancel it.
             _AddNotification(timer.GetRemainSeconds());
 
-            int countActivity = endOfSecond / 120;
+            int countActivity = endOfSecond / PConfig.BATTLEZONE_ACTIVITY_DEC;
             for (int i = 1; i <= countActivity; ++i)
             {
                 var e = new PEventTime();
-                e.SetActivity(120 * i);
+                e.SetActivity(PConfig.BATTLEZONE_ACTIVITY_DEC * i);
                 m_listEvent.Add(e);
             }
 
-            int countResult = endOfSecond / 60;
+            int countResult = endOfSecond / PConfig.BATTLEZONE_BATTLE_TIME;
             for (int i = 1; i <= countResult; ++i)
             {
                 var e = new PEventTime();
-                e.SetResult(60 * i);
+                e.SetResult(PConfig.BATTLEZONE_BATTLE_TIME * i);
                 m_listEvent.Add(e);
             }
             changed = true;
@@ -299,7 +299,7 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
             m_listEvent.Clear();
             // The timer is rearmed for 601 seconds after the session ends, while IsPlay is already
             // false; GetRemainBattleTime reports "00:00" until the next StartBattle resets it.
-            timer.Reset(0, 0, 601);
+            timer.Reset(0, 0, PConfig.BATTLEZONE_TIME);
             EndOfPlay();
 
             Debug.Log("PBattleZoneManager:FixedUpdate() timerEnd.IsExpired () isPlay=" + IsPlay);
@@ -315,7 +315,7 @@ public class PBattleZoneManager : GSingletonMono <PBattleZoneManager>
         Debug.Log("PBattleZoneManager;EndOfPlay");
         IsPlay = false;
         facebookCount = 0;
-        activity = 5;
+        activity = PConfig.BATTLEZONE_ACTIVITY_DEFAULT;
         _RemoveNotification();
     }
 

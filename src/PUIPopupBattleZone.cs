@@ -23,7 +23,7 @@ public class PUIPopupBattleZone : PUIBase {
 		GSingletonMono<PEscapeManager>.Inst.Push(gameObject, "OnClose");
 		tmBtnFight.gameObject.SetActive(GSingletonMono<PBattleZoneManager>.Inst.IsPlay == false);
         // While no battle is playing the activity gauge shows the full value of 5.
-        bzActivity.SetValue(GSingletonMono<PBattleZoneManager>.Inst.IsPlay ? GSingletonMono<PBattleZoneManager>.Inst.activity : 5);
+        bzActivity.SetValue(GSingletonMono<PBattleZoneManager>.Inst.IsPlay ? GSingletonMono<PBattleZoneManager>.Inst.activity : PConfig.BATTLEZONE_ACTIVITY_DEFAULT);
 		MakeNode();
 		MakePet();
 		MakeZombie();
