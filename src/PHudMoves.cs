@@ -107,7 +107,7 @@ public class PHudMoves : PUIBase {
   private IEnumerator OnMoveInc(int nValue) {
     for (int i = 0; i < nValue; ++i) {
       PPlayManager.Inst.moveLimit++;
-      yield return new WaitForSeconds(0.1f);
+      yield return new WaitForSeconds(PConfig.BOOSTER_MOVE_INC_DELAY);
     }
   }
 }

@@ -9,7 +9,7 @@ public class PUIPopupLab : PUIBase
     public override void Awake()
     {
         base.Awake();
-        for(int seq = 1; seq <= 9; seq++)
+        for(int seq = 1; seq <= PConfig.LAB_NODE_COUNT; seq++)
         {
             // These paths must exist in the prefab, or Find returns null and Awake throws.
             string path = "Animation/Panel (List)/Grid/LabItem-" + seq;

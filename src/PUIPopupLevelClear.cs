@@ -50,7 +50,7 @@ public class PUIPopupLevelClear : PUIBase {
     }
 
     // Counts the flower quest only the first time a level reaches grade 3.
-    if(PWorldMapManager.Inst.GetStageClearGrade(level) != 3 && grade == 3)
+    if(PWorldMapManager.Inst.GetStageClearGrade(level) != MAX_GRADE && grade == MAX_GRADE)
     {
       GSingletonMono<PQuestManager>.Inst.AddCount("Level", "Flower", 1);
       GSingletonMono<PGameEventManager>.Inst.GetFlower++;
