@@ -12,7 +12,7 @@ public class PHudMission : PUIBase
         PMapData map = GSingletonMono<PBlockManager>.Inst.map;
         for (int i = 0; i < lbMission.Length; i++)
         {
-            bool IsMission = i < map.missionType.Length && default(EMission) != map.missionType[i];
+            bool IsMission = i < map.missionType.Length && EMission.None != map.missionType[i];
             lbMission[i].gameObject.SetActive(IsMission);
             if (IsMission)
                 Complete(i, map.missionCnt[i]);

@@ -136,7 +136,7 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 			if(null == m_cvMissionCnt[i]) { m_cvMissionCnt[i] = new GCryptValue<int>(); }
 			// Unused mission slots (default type) start at 0, so they count as done in
 			// _IsCompleteMission.
-			if(default(EMission) == GSingletonMono<PBlockManager>.Inst.map.missionType[i]) {
+			if(EMission.None == GSingletonMono<PBlockManager>.Inst.map.missionType[i]) {
 				m_cvMissionCnt[i].value = 0;
 			} else {
 				m_cvMissionCnt[i].value = GSingletonMono<PBlockManager>.Inst.map.missionCnt[i];

@@ -13,7 +13,7 @@ public class PUIPopupMission : PUIBase
         string text = string.Empty;
         for (int i = 0; i < map.missionType.Length; i++)
         {
-            if (default(EMission) != map.missionType[i])
+            if (EMission.None != map.missionType[i])
                 text += string.Format(Localization.Get("Mission_" + map.missionType[i]), map.missionCnt[i]) + " ";
         }
         lbMission.text = text.Trim();
