@@ -136,7 +136,7 @@ public class PSceneIntro : MonoBehaviour
 		// TapJoy
 		if( false == GTapJoyManager.Inst.connected )
 		{
-			GTapJoyManager.Inst.InitSDK("YOUR_TAPJOY_SDK_KEY", OnTapJoyInitSDKCB) ;
+			GTapJoyManager.Inst.InitSDK(PConfig.TAPJOY_SDK_KEY, OnTapJoyInitSDKCB) ;
 		}
 		yield return null ;
 		
@@ -217,13 +217,13 @@ public class PSceneIntro : MonoBehaviour
 		if( true == error ){
 			Debug.Log( "TapJoy Init SDK Error" ) ;
 		}else{
-			GTapJoyManager.Inst.AddPlacement("OfferWall") ;
-			GTapJoyManager.Inst.AddPlacement("CloseBerryShop") ;
-			GTapJoyManager.Inst.AddPlacement("Worldmap") ;
-			GTapJoyManager.Inst.AddPlacement("LevelClear") ;
-			GTapJoyManager.Inst.AddPlacement("Level6") ;
-			GTapJoyManager.Inst.AddPlacement("Level20") ;
-			GTapJoyManager.Inst.AddPlacement("Level35") ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_OFFERWALL) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_CLOSE_BERRY_SHOP) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_WORLDMAP) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_LEVEL_CLEAR) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_LEVEL_6) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_LEVEL_20) ;
+			GTapJoyManager.Inst.AddPlacement(PConfig.TAPJOY_LEVEL_35) ;
 		}
 	}
 }

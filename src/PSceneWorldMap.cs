@@ -22,11 +22,11 @@ public class PSceneWorldMap : MonoBehaviour
         PWorldMapUIManager.Inst.Init();
         PWorldMapManager.Inst.Init();
 
-        GTapJoyManager.Inst.ShowPlacement("Worldmap");
+        GTapJoyManager.Inst.ShowPlacement(PConfig.TAPJOY_WORLDMAP);
 
         if (true == PWorldMapManager.Inst.nextPopup)
         {
-            GTapJoyManager.Inst.ShowPlacement("LevelClear");
+            GTapJoyManager.Inst.ShowPlacement(PConfig.TAPJOY_LEVEL_CLEAR);
         }
 
 

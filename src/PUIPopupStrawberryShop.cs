@@ -74,7 +74,7 @@ public class PUIPopupStrawberryShop : PUIBase
 
 		if (!m_IsTapjoyAd)
 		{
-			GSingletonMono<GTapJoyManager>.Inst.ShowPlacement("CloseBerryShop");
+			GSingletonMono<GTapJoyManager>.Inst.ShowPlacement(PConfig.TAPJOY_CLOSE_BERRY_SHOP);
 		}
 	}
 
@@ -213,7 +213,7 @@ public class PUIPopupStrawberryShop : PUIBase
 	public void OnClickTapjoyAd()
 	{
 		m_IsTapjoyAd = true;
-		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement("OfferWall");
+		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement(PConfig.TAPJOY_OFFERWALL);
 	}
 
 	public void cbReward(int count)
