@@ -34,32 +34,32 @@ public class PUIPopupAppClose : PUIBase {
             {
                 case "Korean":
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "펫 크러쉬 좀비", "게임하는데 스트레스 받을 필요 있나요?!", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_KR, PConfig.FB_SHARE_DESC_KR, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                 case "Japanese":
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "ペットクラッシュゾンビ", "あなたは遊ぶためにストレスを感じる必要がありますか?", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_JP, PConfig.FB_SHARE_DESC_JP, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                 case "Chinese":
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "宠物压碎僵尸", "你需要强调玩吗?", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_CN, PConfig.FB_SHARE_DESC_CN, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                 case "Portuguese":
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "Pet Crush Zombie", "Você precisa ser estressado para jogar?", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_BR, PConfig.FB_SHARE_DESC_BR, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                 case "Thai":
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "Pet Crush Zombie", "Do you need to be stressed to play game?", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_EN, PConfig.FB_SHARE_DESC_EN, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                 default:
                     {
-                        GSingletonMono<GFaceBookManager>.Inst.ShareLink("https://www.facebook.com/games/?fbs=-1&app_id=YOUR_FACEBOOK_APP_ID", "Pet Crush Zombie", "Do you need to be stressed to play game?", "https://link.example/petgame", OnFaceBookShareCB);
+                        GSingletonMono<GFaceBookManager>.Inst.ShareLink(PConfig.FB_URL, PConfig.FB_SHARE_TITLE_EN, PConfig.FB_SHARE_DESC_EN, "https://link.example/petgame", OnFaceBookShareCB);
                     }
                     break;
                         
