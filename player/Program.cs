@@ -141,7 +141,7 @@ static class Program
     /// <summary>A HUD button: shows the popup of that accessor of the scene's UI manager.</summary>
     static void Open(string accessor)
     {
-        object ui = SceneManager.GetActiveScene().name == "Level" ? (object)PUIManager.Inst : PWorldMapUIManager.Inst;
+        object ui = SceneManager.GetActiveScene().name == "Level" ? PUIManager.Inst : PWorldMapUIManager.Inst;
         PropertyInfo p = ui.GetType().GetProperty(accessor) ?? throw new ArgumentException("no popup " + accessor);
         ((Component)p.GetValue(ui)).gameObject.SetActive(true);
     }

@@ -90,7 +90,7 @@ public class PCheckEvent : UnityEngine.MonoBehaviour
                 if (DateTime.Compare(time, GSingletonMono<PGameEventManager>.Inst.EL[i].StartTime) > 0 &&
                     DateTime.Compare(time, GSingletonMono<PGameEventManager>.Inst.EL[i].EndTime) < 0)
                 {
-                    switch ((EType)GSingletonMono<PGameEventManager>.Inst.EL[i].Type)
+                    switch (GSingletonMono<PGameEventManager>.Inst.EL[i].Type)
                     {
                         case EType.LevelClear:
                             // Shown only when the clear count equals the event target exactly, not

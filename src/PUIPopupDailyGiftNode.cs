@@ -215,7 +215,7 @@ public class PUIPopupDailyGiftNode : PUIBase
 
         // Re-attaches each tick so a changed expireTime in the status is picked up.
         remainTime.Attach( status.expireTime );
-        UpdateTime((int)remainTime.GetRemainSeconds());
+        UpdateTime(remainTime.GetRemainSeconds());
     }
 
     public void UpdateTime(int remainSec)
