@@ -495,7 +495,6 @@ public class PPlayManager : GSingletonMono<PPlayManager> {
 
 		// FIND.
 		for(int i = 0; i < GSingletonMono<PBlockManager>.Inst.map.height; i++) {
-			int nCheckCount = m_listCheck.Count;
 			for(int x = slotSrc.x - 1; x <= slotSrc.x + 1; x++) {
 				int nP = y + i;
 				int nM = y - i;

@@ -405,8 +405,7 @@ namespace UnityEngine
                     go.m_activeSelf = false;
                     return go;
                 }
-                Component added = type == typeof(Transform) ? go.transform : go.AddComponentWired(type, depth + 1);
-                return added;
+                return type == typeof(Transform) ? go.transform : go.AddComponentWired(type, depth + 1);
             }
             if (type.IsArray)
             {
