@@ -1,4 +1,4 @@
-// The start: plays the Unity player's part. It loads scene Intro, runs frames and reads typed commands
+// The console host: plays the Unity player's part. It loads scene Intro, runs frames and reads typed commands
 // from standard input that do what a finger does on the phone (see README for the list). Options:
 //   --prefs <folder>    where PlayerPrefs and the cloud store keep their files
 //   --coupons <file>    the coupon list the IGAWorks stand-in checks codes against

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using E_TYPE = PItemManager.E_TYPE;
 
-/// <summary>Issue 9: the level HUD's booster slots, using a booster on the board and buying one.</summary>
+/// <summary>The level HUD's booster slots, using a booster on the board and buying one.</summary>
 public class BoosterTests
 {
     // No three in a row and no swap that makes one.

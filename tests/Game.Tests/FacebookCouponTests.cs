@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Issue 15: the Facebook popups, the coupon entry and the back key.</summary>
+/// <summary>The Facebook popups, the coupon entry and the back key.</summary>
 public class FacebookCouponTests
 {
     /// <summary>Loads the scene, with nothing on the back-key stack.</summary>

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>The start, run as the player program: Intro to the map, and progress kept over a restart.</summary>
+/// <summary>The player program, run as its own process: Intro to the map, and progress kept over a restart.</summary>
 public class PlayerTests
 {
     [Fact]
