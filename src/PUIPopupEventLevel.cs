@@ -9,9 +9,9 @@ public class PUIPopupEventLevel : PUIBase
 	public override void Awake()
 	{
 		base.Awake();
-		for (char seq = 'A'; seq <= 'E'; seq++)
+		for (char letter = 'A'; letter <= 'E'; letter++)
 		{
-			GameObject go = transform.Find("Animation/Levels/Event Level-" + seq).gameObject;
+			GameObject go = transform.Find("Animation/Levels/Event Level-" + letter).gameObject;
 			PUIPopupStrawBerryLevel level = go.AddComponent<PUIPopupStrawBerryLevel>();
 			level.setLevel = go;
 		}

@@ -25,11 +25,11 @@ public class PUIWorldmap : PUIBase
 		mgr.naviMoving = false;
 		m_IsFirstClear = mgr.nextPopup && 1 == mgr.GetStageClearCount(mgr.GetStageID(mgr.playStageIndex));
 
-		List<PWorldMapData.S_Stage> list = mgr.worldMapData.listStage;
-		for (int i = 0; i < list.Count; ++i)
+		List<PWorldMapData.S_Stage> listStage = mgr.worldMapData.listStage;
+		for (int i = 0; i < listStage.Count; ++i)
 		{
-			if (list[i].world == mgr.worldMapID)
-				m_listStage.Add(MakeStage(i, list[i]));
+			if (listStage[i].world == mgr.worldMapID)
+				m_listStage.Add(MakeStage(i, listStage[i]));
 		}
 
 		m_goNavi = Instantiate(Resources.Load("Prefabs/Worldmap/Navi")) as GameObject;
