@@ -54,28 +54,28 @@ static class Program
     }
 
     /// <summary>Runs one command; true when the game should then run a moment to answer it.</summary>
-    static bool Command(string[] w)
+    static bool Command(string[] words)
     {
-        switch (w[0])
+        switch (words[0])
         {
             case "tap":
-                GameObject go = FindObject(w[1]);
-                go.SendMessage(w.Length > 2 ? w[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
+                GameObject go = FindObject(words[1]);
+                go.SendMessage(words.Length > 2 ? words[2] : "OnClick", SendMessageOptions.DontRequireReceiver);
                 return true;
             case "call":
-                Call(w[1], w[2], w[3..]);
+                Call(words[1], words[2], words[3..]);
                 return true;
             case "open":
-                Open(w[1]);
+                Open(words[1]);
                 return true;
             case "drag":
-                Drag(int.Parse(w[1]), int.Parse(w[2]), w[3]);
+                Drag(int.Parse(words[1]), int.Parse(words[2]), words[3]);
                 return true;
             case "key":
-                Engine.PressKey(Enum.Parse<KeyCode>(w[1], true));
+                Engine.PressKey(Enum.Parse<KeyCode>(words[1], true));
                 return true;
             case "wait":
-                Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return false;
             case "show":
                 Show();
@@ -84,10 +84,10 @@ static class Program
                 Application.Quit();
                 return false;
             case "type":
-                TypeText(w[1], string.Join(" ", w[2..]));
+                TypeText(words[1], string.Join(" ", words[2..]));
                 return true;
             default:
-                throw new ArgumentException("unknown command " + w[0] + " (tap, call, open, drag, key, wait, show, quit)");
+                throw new ArgumentException("unknown command " + words[0] + " (tap, call, open, drag, key, wait, show, quit)");
         }
     }
 

@@ -147,8 +147,8 @@ namespace Facebook.Unity
             if (!IsLoggedIn) return FacebookResult.Failure("not logged in");
 
             string path = query.TrimStart('/');
-            int q = path.IndexOf('?');
-            if (q >= 0) path = path.Substring(0, q);
+            int queryStart = path.IndexOf('?');
+            if (queryStart >= 0) path = path.Substring(0, queryStart);
             path = path.TrimEnd('/');
 
             if (path == "me" && method == HttpMethod.GET) return FacebookResult.Success(Me());

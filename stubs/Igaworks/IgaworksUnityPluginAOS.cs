@@ -103,11 +103,11 @@ namespace IgaworksUnityAOS
                         header = false;
                         continue;
                     }
-                    string[] f = line.Split(',');
-                    if (f.Length < 4 || !string.Equals(f[0].Trim(), code, StringComparison.OrdinalIgnoreCase)) continue;
-                    string name = string.Join(",", f, 2, f.Length - 3).Trim();
-                    if (!int.TryParse(f[1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int key)) continue;
-                    if (!long.TryParse(f[f.Length - 1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out long qty)) continue;
+                    string[] fields = line.Split(',');
+                    if (fields.Length < 4 || !string.Equals(fields[0].Trim(), code, StringComparison.OrdinalIgnoreCase)) continue;
+                    string name = string.Join(",", fields, 2, fields.Length - 3).Trim();
+                    if (!int.TryParse(fields[1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int key)) continue;
+                    if (!long.TryParse(fields[fields.Length - 1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out long qty)) continue;
                     itemKey = key;
                     itemName = name;
                     quantity = qty;

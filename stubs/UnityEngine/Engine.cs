@@ -278,13 +278,13 @@ namespace UnityEngine
                 Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
                 return;
             }
-            object y = co.m_routine.Current;
+            object yielded = co.m_routine.Current;
             co.m_waitFor = null;
             co.m_resumeTime = 0f;
             co.m_resumeFrame = Time.frameCount + 1;
-            if (y is WaitForSeconds w) co.m_resumeTime = Time.time + w.m_seconds;
-            else if (y is Coroutine c) co.m_waitFor = c;
-            else if (y is IEnumerator nested && !co.m_owner.m_destroyed) co.m_waitFor = co.m_owner.StartCoroutine(nested);
+            if (yielded is WaitForSeconds w) co.m_resumeTime = Time.time + w.m_seconds;
+            else if (yielded is Coroutine c) co.m_waitFor = c;
+            else if (yielded is IEnumerator nested && !co.m_owner.m_destroyed) co.m_waitFor = co.m_owner.StartCoroutine(nested);
         }
 
         static void RunCoroutines()

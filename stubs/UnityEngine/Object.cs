@@ -123,10 +123,10 @@ namespace UnityEngine
             foreach (Component c in src.m_components)
             {
                 if (c is Transform || c.m_destroyed) continue;
-                Component cc = c.CloneForInstantiate();
-                cc.m_gameObject = dst;
-                dst.m_components.Add(cc);
-                map[c] = cc;
+                Component copy = c.CloneForInstantiate();
+                copy.m_gameObject = dst;
+                dst.m_components.Add(copy);
+                map[c] = copy;
             }
             foreach (Transform child in src.transform.m_children.ToArray())
                 CopyTree(child.gameObject, dst.transform, map);
