@@ -55,17 +55,17 @@ public class PUIPopupInputHungryCoupon : PUIBase
 		//hard-coded
 		switch( quantity )
 		{
-		case 50:	
+		case PConfig.IGAWORKS_COUPON_QNT_Play_X4:	
 			//hungry1 방 : +20 berry, +3 heart 
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Heart, 3);
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Berry, 20);
 			break;
-		case 180:			
+		case PConfig.IGAWORKS_COUPON_QNT_Review:			
 			//hungry2방 : +10 berry, +5 heart
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Heart, 5);
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Berry, 10);
 			break;
-		case 246:			
+		case PConfig.IGAWORKS_COUPON_SAMPLES:			
 			//hungry3 방 :  +추가더 늘림, +20clover, +3heart, +35berry
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.PetDelete, 2);     //펫 삭제권2
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.ChangePos, 2);    //펫 위치바꾸기2
@@ -77,11 +77,11 @@ public class PUIPopupInputHungryCoupon : PUIBase
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Heart, 3);       //하트3
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Berry, 35);       //열매 35
 			break;
-		case 510:			
+		case PConfig.IGAWORKS_COUPON_QNT_Gold_Spoon:			
 			//hungry4 방 : +170 berry
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Berry, 170);
 			break;
-		case 265:			
+		case PConfig.IGAWORKS_COUPON_QNT_Game_Suttle:			
 			//hungry5 방 : +더 늘림, +10clover, +3heart
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Cross, 2);    //고급십자가2
             GSingletonMono<PMailBoxManager>.Inst.Add(PMailBoxManager.E_TYPE.E_HUNGRY_COUPON, PItemManager.E_TYPE.Bomb, 2);     //폼 프리미엄2
